@@ -1,0 +1,40 @@
+using System;
+
+namespace RENTAREX {
+	public static partial class Tag {
+		/// <summary>
+		/// Immutable dictionary entry; ValidVRs is null when no codes were given, and then
+		/// DefaultVR is 0.
+		/// </summary>
+		public struct Info {
+			public readonly ushort Group;
+			public readonly ushort Element;
+			public readonly ushort[] ValidVRs;
+			public readonly string Description;
+			public uint Tag => (uint)Group << 16 | Element;
+			public ushort DefaultVR => ValidVRs != null && ValidVRs.Length > 0 ? ValidVRs[0] : (ushort)0;
+			public Info(ushort group, ushort element, string validVRs, string description) {
+				this.Group = group;
+				this.Element = element;
+				if(validVRs != null) {
+					// Each VR code is two characters, so an odd length is rejected.
+					if(validVRs.Length % 2 == 0) {
+						ValidVRs = new ushort[validVRs.Length / 2];
+						for(int i = 0; i < ValidVRs.Length; i++) {
+							int j = i * 2;
+							// Packs two ASCII characters little-endian, first character in the low
+							// byte: "OB" gives 0x424F.
+							ValidVRs[i] = (ushort)((byte)validVRs[j + 1] << 8 | (byte)validVRs[j + 0]);
+							ValidVRs[i] = (ushort)((byte)validVRs[j + 1] << 8 | (byte)validVRs[j + 0]);
+						}
+					} else {
+						throw new Exception("validVRs must have an even length.");
+					}
+				} else {
+					ValidVRs = null;
+				}
+				this.Description = description;
+			}
+		}
+	}
+}
