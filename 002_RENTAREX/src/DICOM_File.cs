@@ -1,5 +1,5 @@
 using RENTAREX.DataElements;
-using RENTAREX.Deidentification;
+using static RENTAREX.Deidentification;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -581,11 +581,11 @@ namespace RENTAREX
             int bitsStored = -1;
             if (dataElements.SeekDicomTag(Tag.Identifier.BitsStored, out element, index)) { bitsStored = (element as ValueDataElement).GetInt(); }
             double slope = 1;
-            if (dataElements.SeekDicomTag(Tag.Identifier.RescaleSlope, out element, index)) { slope = (element as ValueDataElement).GetFloat(defaultValue: 1); }
+            if (dataElements.SeekDicomTag(Tag.Identifier.RescaleSlope, out element, index)) { slope = (element as ValueDataElement).GetFloat(@default: 1); }
             double intercept = 0;
-            if (dataElements.SeekDicomTag(Tag.Identifier.RescaleIntercept, out element, index)) { intercept = (element as ValueDataElement).GetFloat(defaultValue: 0); }
+            if (dataElements.SeekDicomTag(Tag.Identifier.RescaleIntercept, out element, index)) { intercept = (element as ValueDataElement).GetFloat(@default: 0); }
             bool signed = false;
-            if (dataElements.SeekDicomTag(Tag.Identifier.PixelRepresentation, out element, index)) { signed = (element as ValueDataElement).GetInt(defaultValue: 0) == 1; }
+            if (dataElements.SeekDicomTag(Tag.Identifier.PixelRepresentation, out element, index)) { signed = (element as ValueDataElement).GetInt(@default: 0) == 1; }
 
             Window.VOI_LUT lut = Window.VOI_LUT.LINEAR;
             // The tag text must exactly match a VOI_LUT member name, otherwise Enum.Parse throws.
@@ -619,7 +619,7 @@ namespace RENTAREX
             }
 
             // This dereferences Series, so a file built without a series cannot produce a window.
-            return new Window(windowCenter: center, windowWidth: width, bitsStored: bitsStored, slope: slope, intercept: intercept,makeSigned: signed, Series.InvertedGrayscale, voiLUT: lut);
+            return new Window(center: center, width: width, bitsStored: bitsStored, rescaleSlope: slope, rescaleIntercept: intercept,signedPixels: signed, Series.InvertedGrayscale, lookupTableFunction: lut);
         }
 
         public ushort[][] GetRawPixelData(DataSet dataElements, Size size, int numberOfFrames)

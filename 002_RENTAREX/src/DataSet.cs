@@ -1,6 +1,6 @@
 using RENTAREX.DataElements;
 using RENTAREX.Extensions;
-using Deidentification;
+using static RENTAREX.Deidentification;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,8 +8,7 @@ using System.Text;
 
 namespace RENTAREX
 {
-    using Tag = Tag.Identifier;
-    public class DataSet : Dictionary<Tag, DataElement>
+    public class DataSet : Dictionary<Tag.Identifier, DataElement>
     {
         public virtual string TransferSyntax { get; protected set; } = "1.2.840.10008.1.2";
         /// <summary>
@@ -67,9 +66,9 @@ namespace RENTAREX
             }
         }
 
-        public Tag[] MissingTags { get
+        public Tag.Identifier[] MissingTags { get
             {
-                var missing = new List<Tag>();
+                var missing = new List<Tag.Identifier>();
                 foreach (var t in DICOM_File.RequiredTags)
                 {
                     if (!this.ContainsKey(t))
@@ -105,14 +104,14 @@ namespace RENTAREX
                 }
             }
         }
-        public DataElement GetElement(Tag tag, int frame)
+        public DataElement GetElement(Tag.Identifier tag, int frame)
         {
             // Top-level tags win. After that, the first sequence in enumeration order that holds
             // the tag is returned.
             if (this.ContainsKey(tag))
                 return this[tag];
             foreach (var x in this.Values)
-                if (x.VR == VR.SQ)
+                if (x.VR == (ushort)VR.SQ)
                 {
                     var y = (x as SequenceDataElement).GetNestedElement(tag, frame);
                     if (y != null)
@@ -120,7 +119,7 @@ namespace RENTAREX
                 }
             return null;
         }
-        public bool SeekNestedDicomTag(Tag tag, out DataElement found, int frame = 0)
+        public bool SeekNestedDicomTag(Tag.Identifier tag, out DataElement found, int frame = 0)
         {
             foreach (var x in this.Values)
                 if (x is SequenceDataElement)
@@ -133,7 +132,7 @@ namespace RENTAREX
             return false;
         }
 
-        public bool SeekDicomTag(Tag tag, out DataElement found, int frame = -1)
+        public bool SeekDicomTag(Tag.Identifier tag, out DataElement found, int frame = -1)
         {
             // With frame -1 only top-level tags are searched. Otherwise a nested match takes
             // priority over a top-level one.
@@ -146,7 +145,7 @@ namespace RENTAREX
             return false;
         }
 
-        public void Annonymize(Dictionary<Tag, IAction> changeTag)
+        public void Annonymize(Dictionary<Tag.Identifier, IAction> changeTag)
         {
             // Elements are cleared and re-added so each one passes through Add again, which resets
             // its owner and reapplies the transfer syntax.
@@ -159,14 +158,14 @@ namespace RENTAREX
                 // recurse into their items. A false result drops the element.
                 if (changeTag.ContainsKey(de.Tag))
                     isAllowed = changeTag[de.Tag].Annonymize(de);
-                else if (de.VR == VR.SQ)
+                else if (de.VR == (ushort)VR.SQ)
                     (de as SequenceDataElement).Anonymize(changeTag);
                 if (isAllowed)
                     this.Add(de);
             }
         }
 
-        new public void Add(Tag key, DataElement value)
+        new public void Add(Tag.Identifier key, DataElement value)
         {
             // The owner is set before base.Add, so a value rejected as a duplicate still points at
             // this data set.
@@ -182,7 +181,7 @@ namespace RENTAREX
             }
             // Reading the TransferSyntaxUID element switches the byte order and VR mode for every
             // element parsed after it. This works because ParseAt receives this data set.
-            if (value.Tag == Tag.TransferSyntaxUID)
+            if (value.Tag == Tag.Identifier.TransferSyntaxUID)
                 this.TransferSyntax = (value as ValueDataElement).GetString();
         }
 

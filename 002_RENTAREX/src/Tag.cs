@@ -1,7 +1,29 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 
 namespace RENTAREX {
 	public static partial class Tag {
+		/// <summary>
+		/// The data dictionary, keyed like Tag.Identifier (element in the high half, group in the low
+		/// half). Read once from the embedded Tags.tsv: one line per tag, "GGGGEEEE", VR codes, description.
+		/// </summary>
+		public static readonly Dictionary<uint, Info> Tags = ReadTags();
+
+		private static Dictionary<uint, Info> ReadTags() {
+			var tags = new Dictionary<uint, Info>();
+			using(var reader = new StreamReader(typeof(Tag).Assembly.GetManifestResourceStream("RENTAREX.Tags.tsv"))) {
+				string line;
+				while((line = reader.ReadLine()) != null) {
+					string[] fields = line.Split('\t');
+					uint tag = Convert.ToUInt32(fields[0], 16);
+					var info = new Info((ushort)(tag >> 16), (ushort)tag, fields[1], fields[2]);
+					tags[(uint)info.Element << 16 | info.Group] = info;
+				}
+			}
+			return tags;
+		}
+
 		/// <summary>
 		/// Immutable dictionary entry; ValidVRs is null when no codes were given, and then
 		/// DefaultVR is 0.
