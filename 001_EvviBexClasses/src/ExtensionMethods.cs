@@ -1,6 +1,6 @@
 using EvviBex.Classes.Custom_Controls;
 using EvviBex.Classes.Forms;
-using ServerSide;
+using static EvviBex.Classes.ServerSide;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;

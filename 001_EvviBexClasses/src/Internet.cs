@@ -7,7 +7,7 @@ using System.Text;
 using System.Windows.Forms;
 using EvviBex.Classes.Forms;
 using EvviBex.Properties;
-using ServerSide;
+using static EvviBex.Classes.ServerSide;
 using Newtonsoft.Json;
 
 namespace EvviBex.Classes

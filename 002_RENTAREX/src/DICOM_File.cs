@@ -27,10 +27,10 @@ namespace RENTAREX
         public int SliceNumber { get; private set; } = -1;
         public string FilePath { get; private set; }
         /// <summary>
-        /// Keeps the leading backslash, because Remove starts at the index of the separator itself.
-        /// A path with no backslash gives LastIndexOf of -1 and Remove throws.
+        /// Keeps the leading separator, because Remove starts at the index of the separator itself.
+        /// A path with no separator gives LastIndexOf of -1 and Remove throws.
         /// </summary>
-        public string FileName => FilePath.Remove(0, FilePath.LastIndexOf('\\'));
+        public string FileName => FilePath.Remove(0, FilePath.LastIndexOf(Path.DirectorySeparatorChar));
         public Series Series { get; private set; }
         /// <summary>
         /// -1 is the marker for an absent NumberOfFrames tag: it stores one frame and clears

@@ -8,6 +8,7 @@ namespace RENTAREX
     {
         public enum Modality
         {
+            None = 0,
             CT = 1,
             Mri = 2,
             Xray = 4,

@@ -262,7 +262,7 @@ namespace RENTAREX
                     // If the name is taken, " (n)" is appended after the full name, using the
                     // first free n; for example "a.dcm" becomes "a.dcm (1)". Source files missing
                     // from disk are skipped.
-                    string path = targetPath + @"\" + file.FileName;
+                    string path = targetPath + Path.DirectorySeparatorChar + file.FileName;
                     if (File.Exists(path))
                     {
                         int num = 1;

@@ -1,5 +1,5 @@
 using RENTAREX;
-using EvviBex.Classes.Forms.Report;
+using static EvviBex.Classes.Forms.Report;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -166,7 +166,7 @@ namespace EvviBex.Classes.Background_Workers
             if (!arguments.ActiveStudy.AllowMoreOptions)
             {
                 arguments.appendTimePoint = false;
-                arguments.allowedModalities.SelectedModalities = Modalities.Modality.MR;
+                arguments.allowedModalities.SelectedModalities = Modalities.Modality.Mri;
                 arguments.anonymizeImageDates = false;
                 arguments.randomizePatientOrder = true;
                 arguments.removePatientDemographicTags = false;
@@ -191,10 +191,10 @@ namespace EvviBex.Classes.Background_Workers
                 {
                     case Arguments.FolderStructure.Original:
                         string root = arguments.saveFields.originalRoot;
-                        if (root.EndsWith("\\")) root = root.Remove(root.Length - 1);
-                        if (root.Contains("\\"))
+                        if (root.EndsWith(Path.DirectorySeparatorChar.ToString())) root = root.Remove(root.Length - 1);
+                        if (root.Contains(Path.DirectorySeparatorChar))
                         {
-                            offset = root.LastIndexOf('\\') + 1;
+                            offset = root.LastIndexOf(Path.DirectorySeparatorChar) + 1;
                         }
                         else
                         {
@@ -207,14 +207,14 @@ namespace EvviBex.Classes.Background_Workers
                         orgStudyDirName = string.Join("", orgStudyDirName.Split(Path.GetInvalidFileNameChars()));
                         // A root that yields no valid file name characters still gets a folder
                         // name.
-                        if (orgStudyDirName.Length == 0) orgStudyDirName = "\\DICOM Folder";
-                        if (!orgStudyDirName.StartsWith("\\")) orgStudyDirName = orgStudyDirName.Insert(0, "\\");
+                        if (orgStudyDirName.Length == 0) orgStudyDirName = Path.DirectorySeparatorChar + "DICOM Folder";
+                        if (!orgStudyDirName.StartsWith(Path.DirectorySeparatorChar.ToString())) orgStudyDirName = orgStudyDirName.Insert(0, Path.DirectorySeparatorChar.ToString());
                         // The leading backslash is counted so that the later Remove also strips
                         // the separator before the sub path.
                         newRootLength = orgStudyDirName.Length;
                         break;
                     case Arguments.FolderStructure.Patient_Study_Series:
-                        orgStudyDirName = "\\" + arguments.newName;
+                        orgStudyDirName = Path.DirectorySeparatorChar + arguments.newName;
                         break;
                     default:
                         MessageBox.Show(new Exception("Unknown Folder Structure: " + arguments.saveFields.folderStructure.ToString()).Message);
@@ -222,7 +222,7 @@ namespace EvviBex.Classes.Background_Workers
                 }
                 // A number suffix such as " (1)" is appended when the folder already exists, so
                 // earlier output is never written into.
-                newPath = GenerateUniqueFolderName(newPath + orgStudyDirName) + "\\";
+                newPath = GenerateUniqueFolderName(newPath + orgStudyDirName) + Path.DirectorySeparatorChar;
             }
 
             // The digit width comes from the largest sequence value: 12 patients starting at 5
@@ -333,7 +333,7 @@ namespace EvviBex.Classes.Background_Workers
                                     DataSet dataset = null;
                                     try
                                     {
-                                        DICOM_File.Parse(file.FilePath, ref dataset, ref buffer); //Load the File into a DataSet
+                                        DICOM_File.Parse(file.FilePath, out dataset, out buffer); //Load the File into a DataSet
                                     }
                                     catch (DicomException ex)
                                     {
@@ -400,7 +400,7 @@ namespace EvviBex.Classes.Background_Workers
                                                 switch (arguments.saveFields.folderStructure)
                                                 {
                                                     case Arguments.FolderStructure.Original:
-                                                        int index = file.FilePath.LastIndexOf('\\') + 1;
+                                                        int index = file.FilePath.LastIndexOf(Path.DirectorySeparatorChar) + 1;
                                                         string fileName = file.FilePath.Remove(0, index);
                                                         string folderPath = file.FilePath.Remove(index, file.FilePath.Length - index);
                                                         // Strips the original root's parent path and its own
@@ -429,7 +429,7 @@ namespace EvviBex.Classes.Background_Workers
                                                         // Builds e.g. "...\Patient 03\TimePointA\Study
                                                         // 0002\Series 0001"; the patient and timepoint parts
                                                         // are empty when not in use.
-                                                        folderPath = string.Format("{0}{1}{2}\\{3}\\Series {4:D4}", newPath, isSequencing ? "Patient " + patSequenceValue.ToString(id_format) + "\\" : "", arguments.appendTimePoint ? "TimePoint " + study.timepoint : "", StudyFolderName(studyCounter, study), seriesCounter);
+                                                        folderPath = string.Format("{0}{1}{2}{5}{3}{5}Series {4:D4}", newPath, isSequencing ? "Patient " + patSequenceValue.ToString(id_format) + Path.DirectorySeparatorChar : "", arguments.appendTimePoint ? "TimePoint " + study.timepoint : "", StudyFolderName(studyCounter, study), seriesCounter, Path.DirectorySeparatorChar);
                                                         fileName = string.Format("Image {0:D4}.dcm", imgCounter);
                                                         if (newFile != null)
                                                         {

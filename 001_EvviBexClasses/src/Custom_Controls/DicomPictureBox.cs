@@ -1,4 +1,5 @@
 using RENTAREX;
+using RENTAREX.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -323,7 +324,7 @@ namespace EvviBex.Classes.Custom_Controls
 
                 if (CurrentFrame.Source.erasedAreas != null && CurrentFrame.Source.erasedAreas.Count > 0)
                     foreach (Erase erase in CurrentFrame.Source.erasedAreas)
-                        if (erase.multiFrameIndex == -1 || erase.EraseStyle == Erase.Style.Stationary || erase.multiFrameIndex == CurrentFrameIndex)
+                        if (erase.multiFrameIndex == -1 || erase.EraseStyle == Erase.Style.MultiFrame || erase.multiFrameIndex == CurrentFrameIndex)
                         {
                             // The erase fill is the default window centre mapped through the
                             // current window, so blacked-out areas follow brightness and contrast.
@@ -573,7 +574,7 @@ namespace EvviBex.Classes.Custom_Controls
 
                     if (CurrentFrame.Source.erasedAreas != null && CurrentFrame.Source.erasedAreas.Count > 0)
                         foreach (Erase erase in CurrentFrame.Source.erasedAreas)
-                            if (erase.multiFrameIndex == -1 || erase.EraseStyle == Erase.Style.Stationary || erase.multiFrameIndex == CurrentFrameIndex)
+                            if (erase.multiFrameIndex == -1 || erase.EraseStyle == Erase.Style.MultiFrame || erase.multiFrameIndex == CurrentFrameIndex)
                             {
                                 int color = adjustedWindow.Calculate((ushort)CurrentFrame.DefaultWindow.center, 0, 255);
                                 using (SolidBrush brush = new SolidBrush(Color.FromArgb(color, color, color)))

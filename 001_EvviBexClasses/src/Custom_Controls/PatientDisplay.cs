@@ -1,4 +1,5 @@
 using RENTAREX;
+using RENTAREX.Extensions;
 using EvviBex.Classes.Forms;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using ServerSide;
+using static EvviBex.Classes.ServerSide;
 using EvviBex.Classes.Forms;
 
 namespace EvviBex.Classes.Custom_Controls

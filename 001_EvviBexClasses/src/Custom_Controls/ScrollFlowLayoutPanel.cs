@@ -99,7 +99,10 @@ namespace EvviBex.Classes.Custom_Controls
         {
             base.OnPaintBackground(e);
 
-            // Scroll bars ar enot rendered while in designer Mode. They can always be seen while running the program however.
+            // Scroll bars ar enot rendered while in designer Mode. They can always be seen while running the program however,
+            // where visual styles are supported (the renderer throws without them, as under Mono).
+            if (!ScrollBarRenderer.IsSupported)
+                return;
             if ((FlowDirection & FlowDirection.TopDown) == 0)
             {
                 // Bottom strip for horizontal flow, right strip for vertical, each the system

@@ -1,4 +1,5 @@
 using RENTAREX;
+using RENTAREX.DataElements;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -31,7 +32,7 @@ namespace EvviBex.Classes.Forms
             DataSet set = null;
             byte[] pixelData = null;
             // A DicomException can leave set partly filled, and those tags are still listed below.
-            try { DICOM_File.Parse(_file.FilePath, ref set, ref pixelData); }
+            try { DICOM_File.Parse(_file.FilePath, out set, out pixelData); }
             catch(RENTAREX.DicomException ex)
             {
                 Logging.Log(ex, false);
@@ -45,6 +46,32 @@ namespace EvviBex.Classes.Forms
             // If parsing failed before any tag was read, set stays null and the grid stays empty.
             if (set != null)
                 foreach(var element in set.Values) AddDataElement(element, 0);
+        }
+
+        /// <summary>
+        /// One row per element; the items of a sequence follow it one level deeper. Pixel data and
+        /// other binary values show no text.
+        /// </summary>
+        private void AddDataElement(DataElement element, int indentation)
+        {
+            string name = RENTAREX.Tag.Tags.TryGetValue((uint)element.Tag, out RENTAREX.Tag.Info info) ? info.Description : "";
+            string vr = element.VR == 0 ? "" : System.Text.Encoding.ASCII.GetString(BitConverter.GetBytes(element.VR));
+            string value = "";
+            switch ((VR)element.VR)
+            {
+                case VR.OB: case VR.OW: case VR.OF: case VR.OD: case VR.UN: case VR.SQ:
+                    break;
+                default:
+                    if (element is ValueDataElement valueElement)
+                        value = valueElement.GetString();
+                    break;
+            }
+            AddRow(string.Format("({0:X4},{1:X4})", element.TagGroup, element.TagElement), name, vr, element.ValueLength.ToString(), value, indentation);
+
+            if (element is SequenceDataElement sequence && sequence.Sequences != null)
+                foreach (var item in sequence.Sequences)
+                    foreach (var child in item.Values)
+                        AddDataElement(child, indentation + 1);
         }
 
         private void AddRow(string tagName, string tagDescription, string VR, string valueLength, string tagValue, int indentation)

@@ -17,7 +17,7 @@ using EvviBex.Classes.Custom_Controls;
 using EvviBex.Classes.Custom_Controls.Pages;
 using EvviBex.Properties;
 using Newtonsoft.Json;
-using ServerSide;
+using static EvviBex.Classes.ServerSide;
 
 namespace EvviBex.Classes.Forms
 {
@@ -241,8 +241,8 @@ namespace EvviBex.Classes.Forms
 		private static void Read(out Patient[] patients, string root, CancellationTokenSource cancellationTokenSource, PatientDisplay.NewPatientFound newPatientFound = null, PatientDisplay.ReportProgress reportProgress = null)
 		{
 			root.TrimEnd('/');
-			if (!root.EndsWith("\\"))
-				root += "\\";
+			if (!root.EndsWith(Path.DirectorySeparatorChar.ToString()))
+				root += Path.DirectorySeparatorChar;
 
 			patients = null;
 			if (Directory.Exists(root))
@@ -253,7 +253,7 @@ namespace EvviBex.Classes.Forms
 					patientCount = 0;
 
 				// Skips any path with a segment starting with a dot, at any depth.
-				string[] filePaths = Directory.GetFiles(root + (root.EndsWith("\\") ? "" : "\\"), "*", SearchOption.AllDirectories).Where(name => !name.Contains("\\.")).ToArray();
+				string[] filePaths = Directory.GetFiles(root, "*", SearchOption.AllDirectories).Where(name => !name.Contains(Path.DirectorySeparatorChar + ".")).ToArray();
 
 				ParallelOptions options = new ParallelOptions();
 				options.CancellationToken = cancellationTokenSource.Token;
@@ -290,14 +290,14 @@ namespace EvviBex.Classes.Forms
 						Interlocked.Increment(ref dicomFound);
 
 						string patient_ID = null;
-						if (dataSet.ContainsKey(new Tag.Identifier((uint)RENTAREX.Tag.Attribute.PatientID)))
+						if (dataSet.ContainsKey(RENTAREX.Tag.Identifier.PatientID))
 						{
-							patient_ID = ((ValueDataElement)(dataSet[new Tag.Identifier((uint)RENTAREX.Tag.Attribute.PatientID)])).GetString();
+							patient_ID = ((ValueDataElement)(dataSet[RENTAREX.Tag.Identifier.PatientID])).GetString();
 						}
 						string patient_Name = null;
-						if (dataSet.ContainsKey(new Tag.Identifier((uint)RENTAREX.Tag.Attribute.PatientName)))
+						if (dataSet.ContainsKey(RENTAREX.Tag.Identifier.PatientsName))
 						{
-							patient_Name = ((ValueDataElement)(dataSet[new Tag.Identifier((uint)RENTAREX.Tag.Attribute.PatientName)])).GetString();
+							patient_Name = ((ValueDataElement)(dataSet[RENTAREX.Tag.Identifier.PatientsName])).GetString();
 						}
 
 						Patient patient;
@@ -321,9 +321,9 @@ namespace EvviBex.Classes.Forms
 								// seen for that patient.
 								patientCount++;
 
-								if (dataSet.ContainsKey(new Tag.Identifier((uint)RENTAREX.Tag.Attribute.PatientsBirthDate)))
+								if (dataSet.ContainsKey(RENTAREX.Tag.Identifier.PatientsBirthDate))
 								{
-									patient.DateOfBirth = ((((ValueDataElement)dataSet[new Tag.Identifier((uint)RENTAREX.Tag.Attribute.PatientsBirthDate)])?.GetString()));
+									patient.DateOfBirth = ((((ValueDataElement)dataSet[RENTAREX.Tag.Identifier.PatientsBirthDate])?.GetString()));
 								}
 
 								cancellationTokenSource.Token.ThrowIfCancellationRequested();
@@ -334,9 +334,9 @@ namespace EvviBex.Classes.Forms
 						}
 
 						study_UID = null;
-						if (dataSet.ContainsKey(new Tag.Identifier((uint)RENTAREX.Tag.Attribute.StudyInstanceUID)))
+						if (dataSet.ContainsKey(RENTAREX.Tag.Identifier.StudyInstanceUID))
 						{
-							study_UID = ((ValueDataElement)(dataSet[new Tag.Identifier((uint)RENTAREX.Tag.Attribute.StudyInstanceUID)])).GetString();
+							study_UID = ((ValueDataElement)(dataSet[RENTAREX.Tag.Identifier.StudyInstanceUID])).GetString();
 						}
 						lock (patient.Studies)
 						{
@@ -344,12 +344,12 @@ namespace EvviBex.Classes.Forms
 							if (study == null)
 							{
 								string description = null;
-								if (dataSet.ContainsKey(new Tag.Identifier((uint)RENTAREX.Tag.Attribute.StudyDescription)))
-									description = ((ValueDataElement)(dataSet[new Tag.Identifier((uint)RENTAREX.Tag.Attribute.StudyDescription)]))?.GetString();
+								if (dataSet.ContainsKey(RENTAREX.Tag.Identifier.StudyDescription))
+									description = ((ValueDataElement)(dataSet[RENTAREX.Tag.Identifier.StudyDescription]))?.GetString();
 
 								string date = null;
-								if (dataSet.ContainsKey(new Tag.Identifier((uint)RENTAREX.Tag.Attribute.StudyDate)))
-									date = ((ValueDataElement)(dataSet[new Tag.Identifier((uint)RENTAREX.Tag.Attribute.StudyDate)]))?.GetString();
+								if (dataSet.ContainsKey(RENTAREX.Tag.Identifier.StudyDate))
+									date = ((ValueDataElement)(dataSet[RENTAREX.Tag.Identifier.StudyDate]))?.GetString();
 								// Description and date come from the first file seen for the
 								// study.
 								study = new Study(study_UID, description, patient) { date = date };
@@ -359,9 +359,9 @@ namespace EvviBex.Classes.Forms
 						}
 
 						series_UID = null;
-						if (dataSet.ContainsKey(new Tag.Identifier((uint)RENTAREX.Tag.Attribute.SeriesInstanceUID)))
+						if (dataSet.ContainsKey(RENTAREX.Tag.Identifier.SeriesInstanceUID))
 						{
-							series_UID = ((ValueDataElement)(dataSet[new Tag.Identifier((uint)RENTAREX.Tag.Attribute.SeriesInstanceUID)]))?.GetString();
+							series_UID = ((ValueDataElement)(dataSet[RENTAREX.Tag.Identifier.SeriesInstanceUID]))?.GetString();
 						}
 
 						lock (study.Series)
@@ -371,7 +371,7 @@ namespace EvviBex.Classes.Forms
 							{
 								// The series folder is the directory of its first file, e.g.
 								// "D:\A\B\IM1" gives "D:\A\B".
-								series = new Series(filePaths[file_index].Remove(filePaths[file_index].LastIndexOf('\\')),
+								series = new Series(filePaths[file_index].Remove(filePaths[file_index].LastIndexOf(Path.DirectorySeparatorChar)),
 													series_UID,
 													study,
 													dataSet);

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using EvviBex.Classes.Background_Workers.Anonymizer.Arguments;
+using static EvviBex.Classes.Background_Workers.Anonymizer.Arguments;
 using RENTAREX;
 
 namespace EvviBex.Classes.Forms
@@ -29,8 +29,8 @@ namespace EvviBex.Classes.Forms
             this.Modality_CheckBox.Checked = modalities.AnySpecified;
             if (modalities.AnySpecified)
             {
-                this.XRay_CheckBox.Checked = (modalities.SelectedModalities & Modalities.Modality.XRay) == Modalities.Modality.XRay;
-                this.MRI_CheckBox.Checked = (modalities.SelectedModalities & Modalities.Modality.MRI) == Modalities.Modality.MRI;
+                this.XRay_CheckBox.Checked = (modalities.SelectedModalities & Modalities.Modality.Xray) == Modalities.Modality.Xray;
+                this.MRI_CheckBox.Checked = (modalities.SelectedModalities & Modalities.Modality.Mri) == Modalities.Modality.Mri;
                 this.CT_CheckBox.Checked = (modalities.SelectedModalities & Modalities.Modality.CT) == Modalities.Modality.CT;
             }
 
@@ -59,8 +59,8 @@ namespace EvviBex.Classes.Forms
             {
                 // If the box is ticked but none of the three are, this yields None rather than
                 // All.
-                modalities.SelectedModalities = (this.XRay_CheckBox.Checked ? Modalities.Modality.XRay : Modalities.Modality.None) |
-                                                (this.MRI_CheckBox.Checked ? Modalities.Modality.MRI : Modalities.Modality.None) |
+                modalities.SelectedModalities = (this.XRay_CheckBox.Checked ? Modalities.Modality.Xray : Modalities.Modality.None) |
+                                                (this.MRI_CheckBox.Checked ? Modalities.Modality.Mri : Modalities.Modality.None) |
                                                 (this.CT_CheckBox.Checked ? Modalities.Modality.CT : Modalities.Modality.None);
             }
 

@@ -1,7 +1,6 @@
-using EvviBex.Classes.Background_Workers.Anonymizer.Arguments;
+using static EvviBex.Classes.Background_Workers.Anonymizer.Arguments;
 using EvviBex.Classes.Forms;
-using EvviBex.Windows_Forms.Base;
-using ServerSide;
+using static EvviBex.Classes.ServerSide;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -584,16 +583,16 @@ public class EnterPatientData : UserControl
                 {
                     if (KeepBirthYear_CheckBox.Checked)
                     {
-                        MainForm.anonymizationArguments.dateOfBirthAnonymizationType = DICOM_File.BirthdateAnonymization.JustYear;
+                        MainForm.anonymizationArguments.dateOfBirthAnonymizationType = DICOM_File.BirthdateAnonymization.KeepBirthYear;
                     }
                     else
                     {
-                        MainForm.anonymizationArguments.dateOfBirthAnonymizationType = DICOM_File.BirthdateAnonymization.Yes;
+                        MainForm.anonymizationArguments.dateOfBirthAnonymizationType = DICOM_File.BirthdateAnonymization.Full;
                     }
                 }
                 else
                 {
-                    MainForm.anonymizationArguments.dateOfBirthAnonymizationType = DICOM_File.BirthdateAnonymization.No;
+                    MainForm.anonymizationArguments.dateOfBirthAnonymizationType = DICOM_File.BirthdateAnonymization.None;
                 }
 
                 Anonymize();

@@ -1,11 +1,11 @@
 using RENTAREX.Extensions;
-using ServerSide;
+using static EvviBex.Classes.ServerSide;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using static Internet;
+using static EvviBex.Classes.Internet;
 
 namespace EvviBex.Classes.Custom_Controls.Pages
 {

@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using EvviBex.Classes.Custom_Controls;
+using EvviBex.Classes.Forms;
+using RENTAREX;
+using Xunit;
+using static EvviBex.Tests.Dicom;
+
+namespace EvviBex.Tests
+{
+    public class ViewerTests
+    {
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+        static T Get<T>(object target, string name)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, Any);
+                if (field != null) return (T)field.GetValue(target);
+                PropertyInfo property = type.GetProperty(name, Any);
+                if (property != null) return (T)property.GetValue(target);
+            }
+            throw new MissingMemberException(name);
+        }
+
+        static void Call(object target, string name, params object[] args) =>
+            target.GetType().GetMethods(Any).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(target, args);
+
+        static void WaitFor(Func<bool> condition)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(30), "timed out");
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
+        static byte[] Slice(string patient, string series, double location, int instance) =>
+            File(Explicit, Image(Explicit, 4, 3, 1,
+                Element(Explicit, 0x0020, 0x0013, "IS", Str(instance.ToString())),
+                Element(Explicit, 0x0020, 0x1041, "DS", Str(location.ToString()))).Select(e =>
+                {
+                    ushort group = BitConverter.ToUInt16(e, 0), element = BitConverter.ToUInt16(e, 2);
+                    if (group == 0x0010 && element == 0x0020) return Element(Explicit, 0x0010, 0x0020, "LO", Str(patient));
+                    if (group == 0x0020 && element == 0x000D) return Element(Explicit, 0x0020, 0x000D, "UI", Str("9." + patient + "\0"));
+                    if (group == 0x0020 && element == 0x000E) return Element(Explicit, 0x0020, 0x000E, "UI", Str(series + "\0"));
+                    return e;
+                }).ToArray());
+
+        static bool Loaded(SeriesViewer pane, Series series) =>
+            pane.Series == series && series.Frames != null && series.Frames.Count == series.Files.Count && !pane.DicomPictureBox.UseWaitCursor;
+
+        static void Drag(DicomPictureBox box, MouseButtons button, Point from, Point to)
+        {
+            Call(box, "OnMouseDown", new MouseEventArgs(button, 1, from.X, from.Y, 0));
+            Call(box, "OnMouseMove", new MouseEventArgs(button, 0, to.X, to.Y, 0));
+            Call(box, "OnMouseUp", new MouseEventArgs(button, 1, to.X, to.Y, 0));
+        }
+
+        [Fact]
+        public void Viewer_LoadsScrollsSyncsEditsAndReleasesFrames()
+        {
+            string root = TempFolder();
+            Write(root, "a1.dcm", Slice("P1", "1.1", 10, 1));
+            Write(root, "a2.dcm", Slice("P1", "1.1", 20, 2));
+            Write(Path.Combine(root, "p2"), "b1.dcm", Slice("P2", "2.1", 15, 1));
+            Write(Path.Combine(root, "p2"), "b2.dcm", Slice("P2", "2.1", 25, 2));
+            Patient[] patients = AppTests.Scan(root).OrderBy(p => p.ID).ToArray();
+            Series a = patients[0].Studies.Values.Single().Series.Values.Single();
+            Series b = patients[1].Studies.Values.Single().Series.Values.Single();
+
+            var viewer = new MultiSeriesViewer(patients.ToList());
+            viewer.ShowSeries(new Dictionary<int, Series> { { 0, a } });
+            viewer.Show();
+            var panes = Get<SeriesViewer[]>(viewer, "viewers");
+            WaitFor(() => Loaded(panes[0], a));
+
+            // The strip holds a thumbnail per series; a double-click loads into the selected pane.
+            var thumbnails = Get<ScrollFlowLayoutPanel>(viewer, "Thumbnails_Panel").Controls.OfType<ThumbnailBox>().ToList();
+            Assert.Equal(new[] { a, b }, thumbnails.Select(t => t.Series));
+            panes[1].Select();
+            Assert.True(panes[1].Selected);
+            Assert.False(panes[0].Selected);
+            thumbnails[1].ThumbnailDoubleClicked(b);
+            WaitFor(() => Loaded(panes[1], b));
+
+            // A series dropped onto a pane loads there.
+            var drop = new DragEventArgs(new DataObject(DataFormats.Serializable, a), 0, 0, 0, DragDropEffects.Link, DragDropEffects.Link);
+            Call(panes[2], "OnDragDrop", drop);
+            WaitFor(() => Loaded(panes[2], a));
+
+            // With sync on, the wheel in the first pane moves the other study's pane too.
+            Get<CheckBox>(viewer, "Sync_CheckBox").Checked = true;
+            Call(panes[0], "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120));
+            Assert.Equal(1, panes[0].DicomPictureBox.CurrentFrameIndex);
+            Assert.Equal(1, panes[1].DicomPictureBox.CurrentFrameIndex);
+
+            // Zoom (right button by default) and window tools change the view; Reset restores it.
+            DicomPictureBox box = panes[0].DicomPictureBox;
+            panes[0].Select();
+            Drag(box, MouseButtons.Right, new Point(50, 200), new Point(50, 100));
+            float zoomed = Get<float>(box, "Zoom");
+            Get<MenuButton>(viewer, "Window_MenuButton").Checked = true;
+            Call(viewer, "Tool_LeftButtonClick", Get<MenuButton>(viewer, "Window_MenuButton"), EventArgs.Empty);
+            Drag(box, MouseButtons.Left, new Point(50, 50), new Point(90, 50));
+            Assert.Equal(440, Get<Window>(box, "adjustedWindow").width);
+            Get<Button>(viewer, "Reset_Button").PerformClick();
+            Assert.Equal(400, Get<Window>(box, "adjustedWindow").width);
+            Assert.NotEqual(zoomed, Get<float>(box, "Zoom"));
+
+            // Blotch on all frames erases on every file of the series; Undo takes it back.
+            Call(viewer, "EraseStyle_MenuItem_Click", Get<ToolStripMenuItem>(viewer, "MultiFrame_MenuItem"), EventArgs.Empty);
+            Rectangle image = Get<Rectangle>(box, "Destination");
+            Drag(box, MouseButtons.Left, new Point(image.Left + 1, image.Top + 1), new Point(image.Right - 1, image.Bottom - 1));
+            Assert.All(a.Files, f => Assert.Single(f.erasedAreas));
+            Assert.Equal(Erase.Style.MultiFrame, a.Files[0].erasedAreas[0].EraseStyle);
+            Button undo = Get<Button>(viewer, "Undo_Button");
+            Assert.True(undo.Enabled);
+            undo.PerformClick();
+            Assert.All(a.Files, f => Assert.Empty(f.erasedAreas));
+
+            // Closing releases the frames, so the next viewer loads them again.
+            viewer.Close();
+            Assert.Null(a.Frames);
+            Assert.Null(b.Frames);
+        }
+    }
+}
