@@ -96,10 +96,12 @@ namespace EvviBex.Tests
             Assert.Equal(107, multi.GetImageData(1).Item3[7]);
         }
 
-        [Fact]
-        public void GetImageData_JpegLossless()
+        [Theory]
+        [InlineData("jpegll.dcm")]
+        [InlineData("j2k.dcm")]
+        public void GetImageData_CompressedLossless(string name)
         {
-            DICOM_File file = Open(Path.Combine("Data", "jpegll.dcm"));
+            DICOM_File file = Open(Path.Combine("Data", name));
 
             ushort[] pixels = file.GetImageData()[0].Item3;
 

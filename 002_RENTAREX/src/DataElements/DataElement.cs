@@ -638,9 +638,28 @@ namespace RENTAREX.DataElements
             { }
             public JPEG2000DataElement(Tag.Identifier tag, byte[] value, DataSet dataSet, ushort vr = 0) : base(tag, value, dataSet, vr)
             { }
+            /// <summary>
+            /// Decodes one JPEG 2000 codestream fragment through the managed OpenJPEG port into
+            /// 16-bit little-endian samples of component 0, as JPEGLosslessDataElement gives.
+            /// </summary>
             protected override byte[] Decode(byte[] bytes)
             {
-                return new byte[0];
+                OpenJpeg.CompressionInfo decompressor = new OpenJpeg.CompressionInfo(true, OpenJpeg.CodecFormat.Jpeg2K);
+                OpenJpeg.CIO input = decompressor.OpenCIO(new System.IO.MemoryStream(bytes), true);
+                if (!decompressor.SetupDecoder(input, new OpenJpeg.DecompressionParameters()) || !decompressor.ReadHeader(out OpenJpeg.JPXImage image) || !decompressor.Decode(image) || !decompressor.EndDecompress())
+                {
+                    throw new DicomException("A JPEG 2000 fragment could not be decoded.");
+                }
+                int[] samples = image.Components[0].Data;
+
+                byte[] littleEndianBytes = new byte[samples.Length * 2];
+                for (int i = 0; i < samples.Length; i++)
+                {
+                    littleEndianBytes[i * 2] = (byte)samples[i];
+                    littleEndianBytes[i * 2 + 1] = (byte)(samples[i] >> 8);
+                }
+
+                return littleEndianBytes;
             }
         }
     }
