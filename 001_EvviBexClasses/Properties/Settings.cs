@@ -18,6 +18,16 @@ namespace EvviBex.Properties
             set { this["FormSize"] = value; }
         }
 
+        /// <summary>
+        /// The imaging portal that every request in Internet goes to; set in EvviBex.exe.config.
+        /// </summary>
+        [ApplicationScopedSetting]
+        [DefaultSettingValue(EvviBex.Classes.ServerSide.Website)]
+        public string Website
+        {
+            get { return (string)this["Website"]; }
+        }
+
         [UserScopedSetting]
         [DefaultSettingValue("")]
         public string ProxyAddress

@@ -90,7 +90,7 @@ namespace EvviBex.Classes
                 // ASCII encoding turns any non-ASCII character in the username or password into
                 // '?', even though the part claims UTF-8.
                 var postData = Encoding.ASCII.GetBytes(data);
-                var request = WebRequest.Create("https://www.imaging-portal.example/" + _loginUrl);
+                var request = WebRequest.Create(Settings.Default.Website + _loginUrl);
                 request.Method = "POST";
                 request.ContentType = "multipart/form-data; boundary=AaB03x";
                 request.ContentLength = postData.Length;
@@ -153,7 +153,7 @@ namespace EvviBex.Classes
             string studies = null;
             try
             {
-                var request = WebRequest.Create("https://www.imaging-portal.example/mriportal/anonymizerstudies/");
+                var request = WebRequest.Create(Settings.Default.Website + Urls.ActiveStudies);
 
                 request.Method = "GET";
 
@@ -206,7 +206,7 @@ namespace EvviBex.Classes
             Buffer.BlockCopy(file, 0, postData, preFile.Length, file.Length);
             Buffer.BlockCopy(postFile, 0, postData, preFile.Length + file.Length, postFile.Length);
 
-            WebRequest request = WebRequest.Create("https://www.imaging-portal.example/" + uploadUrl);
+            WebRequest request = WebRequest.Create(Settings.Default.Website + uploadUrl);
             // Need 10 minute timeout.
             request.Timeout = 10 * 60 * 1000;
             request.Method = "POST";
@@ -311,7 +311,7 @@ namespace EvviBex.Classes
 
         public static string CurrentVersion()
         {
-            var request = WebRequest.Create("https://www.imaging-portal.example/mriportal/checkversion/dicomanonwin/");
+            var request = WebRequest.Create(Settings.Default.Website + Urls.CheckVersion);
 
             request.Method = "GET";
 

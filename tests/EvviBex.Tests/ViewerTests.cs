@@ -18,7 +18,7 @@ namespace EvviBex.Tests
     {
         const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
-        static T Get<T>(object target, string name)
+        internal static T Get<T>(object target, string name)
         {
             for (Type type = target.GetType(); type != null; type = type.BaseType)
             {
@@ -30,10 +30,10 @@ namespace EvviBex.Tests
             throw new MissingMemberException(name);
         }
 
-        static void Call(object target, string name, params object[] args) =>
+        internal static void Call(object target, string name, params object[] args) =>
             target.GetType().GetMethods(Any).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(target, args);
 
-        static void WaitFor(Func<bool> condition)
+        internal static void WaitFor(Func<bool> condition)
         {
             var watch = Stopwatch.StartNew();
             while (!condition())
