@@ -56,7 +56,7 @@ namespace EvviBex.Classes.Forms
             {
                 SeriesViewer viewer = new SeriesViewer(settings) { Dock = DockStyle.Fill };
                 viewer.OnViewerSelected = SelectViewer;
-                viewer.InitiateSynchronization = Synchronize;
+                viewer.InitiateSynchronization = pane => { Synchronize(pane); UpdateButtons(); };
                 viewer.DicomPictureBox.MouseUp += (sender, e) => UpdateButtons();
                 viewers[i] = viewer;
                 Viewers_Panel.Controls.Add(viewer, i % 2, i / 2);
@@ -223,7 +223,7 @@ namespace EvviBex.Classes.Forms
 
         private MenuButton CreateTool(string text, Mode mode)
         {
-            MenuButton tool = new MenuButton { LeftButtonText = text, Margin = new Padding(3) };
+            MenuButton tool = new MenuButton { LeftButtonText = text, Margin = new Padding(3), Width = 100 };
             tool.LeftButtonClick += Tool_LeftButtonClick;
             toolModes.Add(tool, mode);
             Tools_Panel.Controls.Add(tool);
@@ -322,7 +322,7 @@ namespace EvviBex.Classes.Forms
             // 
             // MultiSeriesViewer
             // 
-            this.ClientSize = new Size(1200, 900);
+            this.ClientSize = new Size(1400, 900);
             this.Controls.Add(this.Viewers_Panel);
             this.Controls.Add(this.Thumbnails_Panel);
             this.Controls.Add(this.Tools_Panel);
