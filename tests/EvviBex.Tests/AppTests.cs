@@ -144,6 +144,8 @@ namespace EvviBex.Tests
             string name = (set[Tag.Identifier.PatientsName] as ValueDataElement).GetString();
             Assert.StartsWith("Anon", name);
             Assert.Equal(2, anonymizer.report.Count);
+            using (var report = new Report(anonymizer.report, false))
+                Assert.Equal(2, ViewerTests.Get<DataGridView>(report, "Report_DataGridView").Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
         }
 
         [Fact]
