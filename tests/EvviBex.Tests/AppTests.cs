@@ -19,7 +19,7 @@ namespace EvviBex.Tests
 {
     public class AppTests
     {
-        static byte[] Slice(string patientId, string series, string modality, double location, params byte[][] extra)
+        internal static byte[] Slice(string patientId, string series, string modality, double location, params byte[][] extra)
         {
             var elements = Image(Explicit, 4, 3, 1, extra.Concat(new[] { Element(Explicit, 0x0020, 0x1041, "DS", Str(location.ToString())) }).ToArray()).Select(e =>
             {

@@ -45,16 +45,7 @@ namespace EvviBex.Tests
         }
 
         static byte[] Slice(string patient, string series, double location, int instance) =>
-            File(Explicit, Image(Explicit, 4, 3, 1,
-                Element(Explicit, 0x0020, 0x0013, "IS", Str(instance.ToString())),
-                Element(Explicit, 0x0020, 0x1041, "DS", Str(location.ToString()))).Select(e =>
-                {
-                    ushort group = BitConverter.ToUInt16(e, 0), element = BitConverter.ToUInt16(e, 2);
-                    if (group == 0x0010 && element == 0x0020) return Element(Explicit, 0x0010, 0x0020, "LO", Str(patient));
-                    if (group == 0x0020 && element == 0x000D) return Element(Explicit, 0x0020, 0x000D, "UI", Str("9." + patient + "\0"));
-                    if (group == 0x0020 && element == 0x000E) return Element(Explicit, 0x0020, 0x000E, "UI", Str(series + "\0"));
-                    return e;
-                }).ToArray());
+            AppTests.Slice(patient, series, "MR", location, Element(Explicit, 0x0020, 0x0013, "IS", Str(instance.ToString())));
 
         static bool Loaded(SeriesViewer pane, Series series) =>
             pane.Series == series && series.Frames != null && series.Frames.Count == series.Files.Count && !pane.DicomPictureBox.UseWaitCursor;

@@ -605,6 +605,22 @@ namespace RENTAREX.DataElements
             }
             protected abstract byte[] Decode(byte[] bytes);
 
+            /// <summary>
+            /// Decoded samples as 16-bit little-endian bytes, the layout of uncompressed pixel data.
+            /// </summary>
+            protected static byte[] ToLittleEndian(int[] words)
+            {
+                byte[] littleEndianBytes = new byte[words.Length * 2];
+                for (int i = 0; i < littleEndianBytes.Length; i += 2)
+                {
+                    byte[] splitBytes = BitConverter.GetBytes(words[i / 2]);
+                    littleEndianBytes[i] = splitBytes[0];
+                    littleEndianBytes[i + 1] = splitBytes[1];
+                }
+
+                return littleEndianBytes;
+            }
+
             public EncapsulatedDataElement(byte[] file, ref int position, DataSet dataSet) : base(file, ref position, dataSet)
             { }
             public EncapsulatedDataElement(Tag.Identifier tag, byte[] value, DataSet dataSet, ushort vr = 0) : base(tag, value, dataSet, vr)
@@ -621,15 +637,7 @@ namespace RENTAREX.DataElements
                 JPEGLossless.JPEGLosslessDecoder decoder = new JPEGLosslessDecoder(bytes);
                 int[][] words = decoder.decode();
 
-                byte[] littleEndianBytes = new byte[words[0].Length * 2];
-                for (int i = 0; i < littleEndianBytes.Length; i += 2)
-                {
-                    byte[] splitBytes = BitConverter.GetBytes(words[0][i / 2]);
-                    littleEndianBytes[i] = splitBytes[0];
-                    littleEndianBytes[i + 1] = splitBytes[1];
-                }
-
-                return littleEndianBytes;
+                return ToLittleEndian(words[0]);
             }
         }
         public class JPEG2000DataElement : EncapsulatedDataElement
@@ -650,16 +658,7 @@ namespace RENTAREX.DataElements
                 {
                     throw new DicomException("A JPEG 2000 fragment could not be decoded.");
                 }
-                int[] samples = image.Components[0].Data;
-
-                byte[] littleEndianBytes = new byte[samples.Length * 2];
-                for (int i = 0; i < samples.Length; i++)
-                {
-                    littleEndianBytes[i * 2] = (byte)samples[i];
-                    littleEndianBytes[i * 2 + 1] = (byte)(samples[i] >> 8);
-                }
-
-                return littleEndianBytes;
+                return ToLittleEndian(image.Components[0].Data);
             }
         }
     }
