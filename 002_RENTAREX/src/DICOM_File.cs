@@ -34,10 +34,10 @@ namespace RENTAREX
         public Series Series { get; private set; }
         /// <summary>
         /// -1 is the marker for an absent NumberOfFrames tag: it stores one frame and clears
-        /// MultiFrame. Any other value, including 1, sets MultiFrame, which GetWindow then uses to
+        /// MultiFrame. Only more than one frame sets MultiFrame, which GetWindow then uses to
         /// pick per-frame values.
         /// </summary>
-        public int NumberOfFrames { get { return _numberOfFrames; } private set { if (value == -1) { _numberOfFrames = 1; MultiFrame = false; } else { _numberOfFrames = value; MultiFrame = true; } } }
+        public int NumberOfFrames { get { return _numberOfFrames; } private set { if (value == -1) { _numberOfFrames = 1; MultiFrame = false; } else { _numberOfFrames = value; MultiFrame = value > 1; } } }
         public bool MultiFrame { get; private set; }
 
         int _numberOfFrames = 1;
@@ -126,12 +126,12 @@ namespace RENTAREX
         {
             if (eraser.area.Left < 0 || eraser.area.Top < 0 || eraser.area.Right > width || eraser.area.Bottom > height)
             {
-                // Left and Top are shifted by one and floored at zero. For example a rectangle at
-                // (-5, 10) gets its corner at (0, 11).
-                Point corner = new Point(Math.Max(eraser.area.Left + 1, 0), Math.Max(eraser.area.Top + 1, 0));
-                // Right and Bottom are capped at width + 1 and height + 1. For example Right 600
-                // on a 512-wide image gives a width of 513 minus the new X.
-                Size size = new Size(Math.Min(eraser.area.Right, width + 1) - corner.X, Math.Min(eraser.area.Bottom, height + 1) - corner.Y);
+                // Left and Top are floored at zero. For example a rectangle at (-5, 10) gets its
+                // corner at (0, 10).
+                Point corner = new Point(Math.Max(eraser.area.Left, 0), Math.Max(eraser.area.Top, 0));
+                // Right and Bottom are capped at width and height. For example Right 600 on a
+                // 512-wide image gives a width of 512 minus the new X.
+                Size size = new Size(Math.Min(eraser.area.Right, width) - corner.X, Math.Min(eraser.area.Bottom, height) - corner.Y);
                 eraser.area = new Rectangle(corner, size);
             }
             // Areas that end up empty or inverted after clamping are not recorded, but the viewers
@@ -393,7 +393,7 @@ namespace RENTAREX
                     bool keep = true;
                     // Erasing takes priority over the change table: when any areas are erased, the
                     // pixel element is never passed to its entry in the table.
-                    if (element.GetType() == typeof(PixelDataElement) && erasedAreas.Count > 0)
+                    if (element is PixelDataElement && erasedAreas.Count > 0)
                     {
                         double center = -1;
                         if (original_dataSet.SeekDicomTag(Tag.Identifier.WindowCenter, out DataElement windowCenterElement))
@@ -428,13 +428,18 @@ namespace RENTAREX
                         // After clearing, compressed pixel data is expected to be written
                         // uncompressed, so the transfer syntax is rewritten to explicit
                         // little-endian. Its length change is charged to dataLength so the buffer
-                        // size stays exact.
+                        // size stays exact, and to the File Meta group length.
                         if ((element as PixelDataElement).Compressed)
                         {
                             DataElement TransferSyntaxElement = original_dataSet[Tag.Identifier.TransferSyntaxUID];
+                            int oldLength = TransferSyntaxElement.ValueLength;
                             dataLength -= TransferSyntaxElement.ValueLength;
                             (TransferSyntaxElement as ValueDataElement).Value = Encoding.ASCII.GetBytes("1.2.840.10008.1.2.1");
                             dataLength += TransferSyntaxElement.ValueLength;
+                            if (original_dataSet.TryGetValue(Tag.Identifier.FileMetaInformationGroupLength, out DataElement groupLength))
+                            {
+                                groupLength.Value = BitConverter.GetBytes((uint)(BitConverter.ToUInt32(groupLength.Value, 0) + TransferSyntaxElement.ValueLength - oldLength));
+                            }
                         }
                     }
                     else if (changes.ContainsKey(element.Tag))
@@ -618,8 +623,9 @@ namespace RENTAREX
                 }
             }
 
-            // This dereferences Series, so a file built without a series cannot produce a window.
-            return new Window(center: center, width: width, bitsStored: bitsStored, rescaleSlope: slope, rescaleIntercept: intercept,signedPixels: signed, Series.InvertedGrayscale, lookupTableFunction: lut);
+            // A file without a series is inverted by its own PhotometricInterpretation.
+            bool inverted = Series != null ? Series.InvertedGrayscale : dataElements.SeekDicomTag(Tag.Identifier.PhotometricInterpretation, out element) && (element as ValueDataElement).GetString().Contains("MONOCHROME1");
+            return new Window(center: center, width: width, bitsStored: bitsStored, rescaleSlope: slope, rescaleIntercept: intercept,signedPixels: signed, inverted, lookupTableFunction: lut);
         }
 
         public ushort[][] GetRawPixelData(DataSet dataElements, Size size, int numberOfFrames)
@@ -682,10 +688,9 @@ namespace RENTAREX
                                         switch (bitsAllocated)
                                         {
                                             case 8:
-                                                // 8-bit samples are stretched to the full 16-bit
-                                                // range. For example 128 / 255 * 65535 gives about
-                                                // 32896.
-                                                bitmaps[frame][pixel] = (ushort)((float)rawPixelData[temp] / byte.MaxValue * ushort.MaxValue);
+                                                // 8-bit samples keep their value, in the units of
+                                                // the window.
+                                                bitmaps[frame][pixel] = rawPixelData[temp];
                                                 break;
                                             case 16:
                                                 // 16-bit samples are read little-endian.
@@ -707,9 +712,9 @@ namespace RENTAREX
                                                     value += rawPixelData[temp + i];
                                                 }
                                                 // RGB is reduced to grey by averaging the three
-                                                // samples and then scaling to 16 bits. Unsupported
-                                                // combinations leave the pixel at 0.
-                                                bitmaps[frame][pixel] = (ushort)((float)value / samplesPerPixel / byte.MaxValue * ushort.MaxValue);
+                                                // samples. Unsupported combinations leave the
+                                                // pixel at 0.
+                                                bitmaps[frame][pixel] = (ushort)(value / samplesPerPixel);
                                                 break;
                                         }
                                     }
@@ -738,8 +743,7 @@ namespace RENTAREX
 
         /// <summary>
         /// Builds a single-frame file by dropping NumberOfFrames, which makes the file count as one
-        /// frame. Only encapsulated pixel data is cut down to the chosen frame; native data is
-        /// copied whole.
+        /// frame. The pixel data is cut down to the chosen frame.
         /// </summary>
         public byte[] ExtractFrameFile(int frame_index)
         {
@@ -773,6 +777,10 @@ namespace RENTAREX
                         dataLength -= TransferSyntaxElement.ValueLength;
                         (TransferSyntaxElement as ValueDataElement).Value = Encoding.ASCII.GetBytes("1.2.840.10008.1.2.1");
                         dataLength += TransferSyntaxElement.ValueLength;
+                        writeElement = new PixelDataElement(element.Tag, (element as PixelDataElement).Frames[frame_index], new_dataSet, element.VR);
+                    }
+                    else if (element is PixelDataElement)
+                    {
                         writeElement = new PixelDataElement(element.Tag, (element as PixelDataElement).Frames[frame_index], new_dataSet, element.VR);
                     }
                     else

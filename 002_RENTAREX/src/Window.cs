@@ -106,7 +106,7 @@ namespace RENTAREX
             {
                 if (lookupTableFunction == VOI_LUT.LINEAR_EXACT)
                 {
-                    output = (int)(((realValue - center) / width * (maxOutput - minOutput)) + minOutput);
+                    output = (int)((((realValue - center) / width + 0.5) * (maxOutput - minOutput)) + minOutput);
                 }
                 else
                 {

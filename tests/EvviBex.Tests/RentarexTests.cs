@@ -97,9 +97,10 @@ namespace EvviBex.Tests
         }
 
         [Theory]
-        [InlineData("jpegll.dcm")]
-        [InlineData("j2k.dcm")]
-        public void GetImageData_CompressedLossless(string name)
+        [InlineData("jpegll.dcm", 4096)]
+        [InlineData("j2k.dcm", 4096)]
+        [InlineData("jpegll8.dcm", 256)]
+        public void GetImageData_CompressedLossless(string name, int range)
         {
             DICOM_File file = Open(Path.Combine("Data", name));
 
@@ -108,7 +109,74 @@ namespace EvviBex.Tests
             Assert.Equal(60, pixels.Length);
             for (int y = 0; y < 6; y++)
                 for (int x = 0; x < 10; x++)
-                    Assert.Equal((x * 37 + y * 101) % 4096, pixels[y * 10 + x]);
+                    Assert.Equal((x * 37 + y * 101) % range, pixels[y * 10 + x]);
+        }
+
+        /// <summary>A 4x3 8-bit image, grey or RGB; sample s of pixel i holds 10 * i + s, window centre 100.</summary>
+        static byte[] Image8(int samples, string photometric) => File(Explicit, Image(Explicit, 4, 3).Select(e =>
+        {
+            switch (BitConverter.ToUInt32(e, 0))
+            {
+                case 0x00020028: return Element(Explicit, 0x0028, 0x0002, "US", US((ushort)samples));
+                case 0x00040028: return Element(Explicit, 0x0028, 0x0004, "CS", Str(photometric));
+                case 0x01000028: return Element(Explicit, 0x0028, 0x0100, "US", US(8));
+                case 0x01010028: return Element(Explicit, 0x0028, 0x0101, "US", US(8));
+                case 0x10500028: return Element(Explicit, 0x0028, 0x1050, "DS", Str("100"));
+                case 0x00107FE0: return Element(Explicit, 0x7FE0, 0x0010, "OB", Enumerable.Range(0, 12 * samples).Select(i => (byte)(10 * (i / samples) + i % samples)).ToArray());
+                default: return e;
+            }
+        }).ToArray());
+
+        [Theory]
+        [InlineData(1, "MONOCHROME2")]
+        [InlineData(3, "RGB")]
+        public void EightBitImage_ShowsItsValues_AndErasesItsOwnSamples(int samples, string photometric)
+        {
+            string path = Write(TempFolder(), "8.dcm", Image8(samples, photometric));
+            DICOM_File file = Open(path);
+
+            Assert.Equal(Enumerable.Range(0, 12).Select(i => (ushort)(10 * i + samples / 2)), file.GetImageData()[0].Item3);
+            file.Erase(new Erase(new Rectangle(1, 1, 2, 1), -1, file, Erase.Style.SingleFrame));
+            DICOM_File.Parse(path, out DataSet set, out byte[] preamble);
+            DICOM_File.Parse(file.Anonymize(preamble, set, null, null, "", false, false, false, false), out DataSet output, out _);
+
+            byte[] expected = Enumerable.Range(0, 12 * samples).Select(i => i / samples == 5 || i / samples == 6 ? (byte)100 : (byte)(10 * (i / samples) + i % samples)).ToArray();
+            Assert.Equal(expected, output[Tag.Identifier.PixelData].Value.Take(12 * samples));
+        }
+
+        [Fact]
+        public void GetImageData_FileWithoutSeries_InvertsByItsOwnPhotometricInterpretation()
+        {
+            string path = Write(TempFolder(), "m1.dcm", Image8(1, "MONOCHROME1"));
+
+            var image = new DICOM_File(path).GetImageData()[0];
+
+            Assert.Equal(0, image.Item2.Calculate(ushort.MaxValue));
+        }
+
+        [Fact]
+        public void Anonymize_ErasedCompressedImage_IsWrittenUncompressedAndCleared()
+        {
+            DICOM_File file = Open(Path.Combine("Data", "jpegll.dcm"));
+            file.Erase(new Erase(new Rectangle(2, 1, 3, 2), -1, file, Erase.Style.SingleFrame));
+            DICOM_File.Parse(file.FilePath, out DataSet set, out byte[] preamble);
+
+            byte[] saved = file.Anonymize(preamble, set, null, null, "", false, false, false, false);
+            DICOM_File.Parse(saved, out DataSet output, out _);
+
+            Assert.Equal(Explicit, Text(output, Tag.Identifier.TransferSyntaxUID).TrimEnd('\0'));
+            uint metaLength = (uint)output.Values.Where(e => e.TagGroup == 2 && e.TagElement != 0).Sum(e => e.DataElementLength);
+            Assert.Equal(metaLength, BitConverter.ToUInt32(output[Tag.Identifier.FileMetaInformationGroupLength].Value, 0));
+            Assert.Equal(120, output[Tag.Identifier.PixelData].ValueLength);
+            Assert.Equal((ushort)VR.OW, output[Tag.Identifier.PixelData].VR);
+            ushort[] pixels = Enumerable.Range(0, 60).Select(i => BitConverter.ToUInt16(output[Tag.Identifier.PixelData].Value, i * 2)).ToArray();
+            for (int y = 0; y < 6; y++)
+                for (int x = 0; x < 10; x++)
+                    if (x >= 2 && x < 5 && y >= 1 && y < 3)
+                        Assert.Equal(pixels[12], pixels[y * 10 + x]);
+                    else
+                        Assert.Equal((x * 37 + y * 101) % 4096, pixels[y * 10 + x]);
+            Assert.NotEqual((2 * 37 + 101) % 4096, pixels[12]);
         }
 
         [Fact]
@@ -168,7 +236,7 @@ namespace EvviBex.Tests
 
             Assert.False(extracted.MultiFrame);
             Assert.Equal(1, extracted.NumberOfFrames);
-            Assert.NotNull(extracted.GetImageData(0));
+            Assert.Equal(Enumerable.Range(100, 12).Select(i => (ushort)i), extracted.GetImageData(0).Item3);
         }
 
         [Fact]
@@ -178,6 +246,7 @@ namespace EvviBex.Tests
             var inverted = new Window(100, 51, 12, 1, 0, false, true, Window.VOI_LUT.LINEAR);
             var rescaled = new Window(100, 51, 12, 2, -100, false, false, Window.VOI_LUT.LINEAR);
             var signed = new Window(0, 2, 16, 1, 0, true, false, Window.VOI_LUT.LINEAR);
+            var exact = new Window(100, 200, 12, 1, 0, false, false, Window.VOI_LUT.LINEAR_EXACT);
 
             Assert.Equal(0, window.Calculate(74));
             Assert.Equal(255, window.Calculate(126));
@@ -185,6 +254,7 @@ namespace EvviBex.Tests
             Assert.Equal(255, inverted.Calculate(74));
             Assert.Equal(130, rescaled.Calculate(100));
             Assert.Equal(0, signed.Calculate(ushort.MaxValue));
+            Assert.Equal(63, exact.Calculate(50));
         }
 
         [Fact]
@@ -224,7 +294,7 @@ namespace EvviBex.Tests
             var multi = new Erase(new Rectangle(0, 0, 2, 2), -1, first, Erase.Style.MultiFrame);
             first.Erase(multi);
 
-            Assert.Equal(new Rectangle(0, 2, 5, 1), first.erasedAreas[0].area);
+            Assert.Equal(new Rectangle(0, 1, 4, 2), first.erasedAreas[0].area);
             Assert.Contains(multi, second.erasedAreas);
             multi.Undo();
             Assert.Empty(second.erasedAreas);

@@ -124,5 +124,37 @@ namespace EvviBex.Tests
             Assert.Null(a.Frames);
             Assert.Null(b.Frames);
         }
+
+        [Theory]
+        [InlineData(1)]
+        [InlineData(2)]
+        public void Blotch_OnTheLastFrameOfASeries_IsSavedOnThatFrameOfItsFile(int frames)
+        {
+            string root = TempFolder();
+            for (int n = 1; n <= 2; n++)
+                Write(root, n + ".dcm", File(Explicit, Image(Explicit, 4, 3, frames, Element(Explicit, 0x0020, 0x0013, "IS", Str(n.ToString())), frames == 1 ? Element(Explicit, 0x0028, 0x0008, "IS", Str("1")) : new byte[0])));
+            Patient[] patients = AppTests.Scan(root);
+            Series series = patients.Single().Studies.Values.Single().Series.Values.Single();
+            var viewer = new MultiSeriesViewer(patients.ToList());
+            viewer.ShowSeries(new Dictionary<int, Series> { { 0, series } });
+            viewer.Show();
+            SeriesViewer pane = Get<SeriesViewer[]>(viewer, "viewers")[0];
+            WaitFor(() => pane.Series == series && series.Frames?.Count == 2 * frames && !pane.DicomPictureBox.UseWaitCursor);
+            // A file of one frame is numbered by its instance, a frame of a multi-frame file by its place.
+            Assert.Equal(2, series.Frames.Last().sliceIndex);
+
+            series.DoScroll(2 * frames - 1, false, new List<Study>());
+            Call(viewer, "EraseStyle_MenuItem_Click", Get<ToolStripMenuItem>(viewer, "SingleFrame_MenuItem"), EventArgs.Empty);
+            Rectangle image = Get<Rectangle>(pane.DicomPictureBox, "Destination");
+            Drag(pane.DicomPictureBox, MouseButtons.Left, new Point(image.Left + 1, image.Top + 1), new Point(image.Right - 1, image.Bottom - 1));
+            DICOM_File last = series.Files[1];
+            DICOM_File.Parse(last.FilePath, out DataSet set, out byte[] preamble);
+            DICOM_File.Parse(last.Anonymize(preamble, set, null, null, "", false, false, false, false), out DataSet output, out _);
+            viewer.Close();
+
+            ushort[] pixels = Enumerable.Range(0, 12 * frames).Select(i => BitConverter.ToUInt16(output[Tag.Identifier.PixelData].Value, i * 2)).ToArray();
+            Assert.Equal(300, pixels[12 * (frames - 1)]);
+            Assert.Equal(Enumerable.Range(0, 12 * (frames - 1)).Select(i => (ushort)(100 * (i / 12) + i % 12)), pixels.Take(12 * (frames - 1)));
+        }
     }
 }

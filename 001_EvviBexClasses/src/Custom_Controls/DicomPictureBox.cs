@@ -324,7 +324,7 @@ namespace EvviBex.Classes.Custom_Controls
 
                 if (CurrentFrame.Source.erasedAreas != null && CurrentFrame.Source.erasedAreas.Count > 0)
                     foreach (Erase erase in CurrentFrame.Source.erasedAreas)
-                        if (erase.multiFrameIndex == -1 || erase.EraseStyle == Erase.Style.MultiFrame || erase.multiFrameIndex == CurrentFrameIndex)
+                        if (erase.multiFrameIndex == -1 || erase.EraseStyle == Erase.Style.MultiFrame || erase.multiFrameIndex == CurrentFrame.SliceIndex - 1)
                         {
                             // The erase fill is the default window centre mapped through the
                             // current window, so blacked-out areas follow brightness and contrast.
@@ -553,9 +553,10 @@ namespace EvviBex.Classes.Custom_Controls
                     BlotPointA = new Point();
                     BlotPointB = new Point();
 
-                    // In multi-frame files the erase is bound to the current frame; otherwise -1
-                    // marks it as applying to the whole file.
-                    CurrentFrame.Source.Erase(new Erase(area, CurrentFrame.Source.MultiFrame ? CurrentFrameIndex : -1, CurrentFrame.Source, settings.EraseStyle));
+                    // In multi-frame files the erase is bound to the current frame's index inside
+                    // its file (SliceIndex counts from 1); otherwise -1 marks it as applying to the
+                    // whole file.
+                    CurrentFrame.Source.Erase(new Erase(area, CurrentFrame.Source.MultiFrame ? CurrentFrame.SliceIndex - 1 : -1, CurrentFrame.Source, settings.EraseStyle));
                     break;
             }
         }
@@ -574,7 +575,7 @@ namespace EvviBex.Classes.Custom_Controls
 
                     if (CurrentFrame.Source.erasedAreas != null && CurrentFrame.Source.erasedAreas.Count > 0)
                         foreach (Erase erase in CurrentFrame.Source.erasedAreas)
-                            if (erase.multiFrameIndex == -1 || erase.EraseStyle == Erase.Style.MultiFrame || erase.multiFrameIndex == CurrentFrameIndex)
+                            if (erase.multiFrameIndex == -1 || erase.EraseStyle == Erase.Style.MultiFrame || erase.multiFrameIndex == CurrentFrame.SliceIndex - 1)
                             {
                                 int color = adjustedWindow.Calculate((ushort)CurrentFrame.DefaultWindow.center, 0, 255);
                                 using (SolidBrush brush = new SolidBrush(Color.FromArgb(color, color, color)))

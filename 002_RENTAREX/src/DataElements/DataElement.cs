@@ -505,8 +505,9 @@ namespace RENTAREX.DataElements
                     {
                         for (int x = Math.Max(area.area.Left, 0); x < area.area.Right && x < size.Width; x++)
                         {
-                            bytes[frame * size.Width * size.Height * 2 + y * size.Width * 2 + x * 2 + 0] = colorbytes[0];
-                            bytes[frame * size.Width * size.Height * 2 + y * size.Width * 2 + x * 2 + 1] = colorbytes[1];
+                            // One byte per 8-bit sample, the two bytes of the colour per 16-bit one.
+                            for (int b = 0; b < bytesPerPixel; b++)
+                                bytes[(frame * size.Width * size.Height + y * size.Width + x) * bytesPerPixel + b] = colorbytes[bytesPerPixel % 2 == 0 ? b % 2 : 0];
                         }
                     }
                 }
@@ -597,7 +598,13 @@ namespace RENTAREX.DataElements
                             Buffer.BlockCopy(compressedBytes, 0, data, decompressedBytesTotal, compressedBytes.Length);
                             decompressedBytesTotal += compressedBytes.Length;
                         }
+                        // The decoded data is native: of defined length, and OW for 16-bit samples.
                         _compressed = false;
+                        _undefinedLength = false;
+                        if (bytesPerPixel % 2 == 0)
+                        {
+                            VR = (ushort)RENTAREX.VR.OW;
+                        }
                         base.Value = data;
                     }
                     return _value;
@@ -606,16 +613,15 @@ namespace RENTAREX.DataElements
             protected abstract byte[] Decode(byte[] bytes);
 
             /// <summary>
-            /// Decoded samples as 16-bit little-endian bytes, the layout of uncompressed pixel data.
+            /// Decoded samples as little-endian bytes, bytesPerPixel to a sample, the layout of
+            /// uncompressed pixel data.
             /// </summary>
-            protected static byte[] ToLittleEndian(int[] words)
+            protected byte[] ToLittleEndian(int[] words)
             {
-                byte[] littleEndianBytes = new byte[words.Length * 2];
-                for (int i = 0; i < littleEndianBytes.Length; i += 2)
+                byte[] littleEndianBytes = new byte[words.Length * bytesPerPixel];
+                for (int i = 0; i < littleEndianBytes.Length; i++)
                 {
-                    byte[] splitBytes = BitConverter.GetBytes(words[i / 2]);
-                    littleEndianBytes[i] = splitBytes[0];
-                    littleEndianBytes[i + 1] = splitBytes[1];
+                    littleEndianBytes[i] = BitConverter.GetBytes(words[i / bytesPerPixel])[i % bytesPerPixel];
                 }
 
                 return littleEndianBytes;
@@ -648,7 +654,7 @@ namespace RENTAREX.DataElements
             { }
             /// <summary>
             /// Decodes one JPEG 2000 codestream fragment through the managed OpenJPEG port into
-            /// 16-bit little-endian samples of component 0, as JPEGLosslessDataElement gives.
+            /// little-endian samples of component 0, as JPEGLosslessDataElement gives.
             /// </summary>
             protected override byte[] Decode(byte[] bytes)
             {
