@@ -158,14 +158,14 @@ namespace EvviBex.Classes
                 request.Method = "GET";
 
                 var result = SendRequest(request);
-                // This returns null when the server says "fail", and also when an
-                // AggregateException is caught.
+                // This returns null when the server says "fail", and also when the request
+                // fails with a WebException.
                 if (result != "fail") studies = result;
             }
-            catch (AggregateException exception)
+            catch (WebException exception)
             {
                 Logging.Log(exception);
-                MessageBox.Show(exception.InnerException.Message);
+                MessageBox.Show(exception.Message);
             }
 
             return studies;
@@ -315,7 +315,15 @@ namespace EvviBex.Classes
 
             request.Method = "GET";
 
-            return SendRequest(request);
+            // "fail" tells the caller that the server could not be reached.
+            try
+            {
+                return SendRequest(request);
+            }
+            catch (WebException)
+            {
+                return "fail";
+            }
         }
 
         public static void Dispose()

@@ -104,10 +104,10 @@ namespace RENTAREX
                     Modality = (dataSet[Tag.Identifier.Modality] as ValueDataElement)?.GetString();
             }
             // Links scrolling both ways with every series in the study that has an equal
-            // FrameOfReference. Two null values also count as equal.
+            // FrameOfReference. A series without one is linked to none.
             foreach (Series series in Study.Series.Values)
             {
-                if (series.FrameOfReference == FrameOfReference)
+                if (FrameOfReference != null && series.FrameOfReference == FrameOfReference)
                 {
                     series.OnScrollLocation += DoScroll;
                     OnScrollLocation += series.DoScroll;
@@ -134,13 +134,14 @@ namespace RENTAREX
 
         /// <summary>
         /// Compares only the first frame of each series, with a tolerance of 0.2 per component.
-        /// Returns false when either side has no frames or the vectors differ in length. other must
-        /// not be null.
+        /// Returns false when either side has no frames or no orientation, or the vectors differ in
+        /// length. other must not be null.
         /// </summary>
         public bool CompareOrientation(Series other)
         {
             if (Frames == null || other.Frames == null ||
                 Frames.Count < 1 || other.Frames.Count < 1 ||
+                Frames[0].Source.Orientation == null || other.Frames[0].Source.Orientation == null ||
                 Frames[0].Source.Orientation.Length != other.Frames[0].Source.Orientation.Length)
             {
                 return false;

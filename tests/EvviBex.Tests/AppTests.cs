@@ -168,6 +168,53 @@ namespace EvviBex.Tests
         }
 
         [Fact]
+        public void Save_WithoutTimePoints_AfterARunWithThem_NamesCarryNoLetter()
+        {
+            string root = TempFolder(), withTimePoints = TempFolder(), without = TempFolder();
+            Write(root, "a.dcm", Slice("P1", "1.1", "MR", 0));
+            var patients = Scan(root);
+            var arguments = SaveArguments(patients, root, withTimePoints, Anonymizer.Arguments.FolderStructure.Patient_Study_Series);
+            arguments.appendTimePoint = true;
+
+            Run(arguments);
+            Run(SaveArguments(patients, root, without, Anonymizer.Arguments.FolderStructure.Patient_Study_Series));
+
+            string Name(string folder)
+            {
+                DICOM_File.Parse(Directory.GetFiles(folder, "*.dcm", SearchOption.AllDirectories).Single(), out DataSet set, out _);
+                return (set[Tag.Identifier.PatientsName] as ValueDataElement).GetString();
+            }
+            Assert.Equal(Name(without) + "A", Name(withTimePoints));
+        }
+
+        [Fact]
+        public void EnterPatientData_StudyWithoutVisits_DropsTheVisitOfAnEarlierUpload()
+        {
+            var arguments = (Anonymizer.Arguments)typeof(MainForm).GetField("anonymizationArguments", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            arguments.send = true;
+            arguments.save = false;
+            arguments.sendFields = new Anonymizer.Arguments.SendFields();
+            var patient = new ServerSide.PatientInfo("K1", new Dictionary<string, string> { { "%PatientName%", "K1" }, { "%PatientId%", "K1" } }, "101");
+            var knee = new ServerSide.ActiveStudy(null, null, "Knee", "%PatientName%", "%PatientId%", new Dictionary<string, int> { { "Baseline", 1 }, { "Month 6", 2 } }, false);
+            var research = new ServerSide.ActiveStudy(null, null, "Research", "%PatientName%", "%PatientId%", null, false);
+            var page = new Classes.Custom_Controls.Pages.EnterPatientData { Anonymize = () => { } };
+            using (var host = new Form())
+            {
+                host.Controls.Add(page);
+                host.Show();
+
+                page.ShowPage(new[] { patient }, knee);
+                ViewerTests.Get<ComboBox>(page, "Visit_ComboBox").SelectedItem = "Month 6";
+                ViewerTests.Call(page, "Anonymize_Button_Click", page, EventArgs.Empty);
+                Assert.Equal(2, arguments.sendFields.visitInd);
+                page.ShowPage(new[] { patient }, research);
+                ViewerTests.Call(page, "Anonymize_Button_Click", page, EventArgs.Empty);
+
+                Assert.Equal(-1, arguments.sendFields.visitInd);
+            }
+        }
+
+        [Fact]
         public void DataSetViewer_ListsElementsAndIndentsSequenceItems()
         {
             byte[] item = Element(Explicit, 0x0008, 0x1150, "UI", Str("1.2\0"));

@@ -27,16 +27,23 @@ namespace EvviBex.Tests
         readonly string uploads = TempFolder();
         readonly PortalServer portal;
 
-        public PortalTests()
+        static ApplicationSettingsBase Settings => (ApplicationSettingsBase)typeof(MainForm).Assembly.GetType("EvviBex.Properties.Settings").GetProperty("Default").GetValue(null);
+
+        static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
+            return port;
+        }
+
+        public PortalTests()
+        {
+            int port = FreePort();
             portal = new PortalServer(port, uploads, "portal.json");
             portal.Start();
-            var settings = (ApplicationSettingsBase)typeof(MainForm).Assembly.GetType("EvviBex.Properties.Settings").GetProperty("Default").GetValue(null);
-            settings["Website"] = $"http://127.0.0.1:{port}/";
+            Settings["Website"] = $"http://127.0.0.1:{port}/";
         }
 
         public void Dispose() => portal.Dispose();
@@ -71,6 +78,22 @@ namespace EvviBex.Tests
                 Assert.Equal(1, knee.Visits["Month 6"]);
                 Assert.Equal(Classes.Custom_Controls.PatientNameAndId.Style.DropDown, knee.NameAndIdStyle);
                 Assert.True(knee.Report);
+            }
+        }
+
+        [Fact]
+        public void PortalDown_UpdateCheckFails_AndNoStudiesAreStored()
+        {
+            Settings["Website"] = $"http://127.0.0.1:{FreePort()}/";
+            using (var form = new MainForm())
+            {
+                typeof(MainForm).GetMethod("MainForm_Load", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+
+                Assert.Equal("fail", CurrentVersion());
+                ViewerTests.Call(form, "SaveServerActiveStudies", new object[] { null });
+
+                var logIn = typeof(MainForm).GetField("LogIn", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                Assert.Null(ViewerTests.Get<List<ServerSide.ActiveStudy>>(logIn, "ActiveStudies"));
             }
         }
 

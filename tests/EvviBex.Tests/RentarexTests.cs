@@ -257,6 +257,29 @@ namespace EvviBex.Tests
             Assert.Equal(63, exact.Calculate(50));
         }
 
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void SyncScroll_SeriesWithoutOrientation_DoNotFollow(bool frameOfReference)
+        {
+            byte[][] extra = { frameOfReference ? Element(Explicit, 0x0020, 0x0052, "UI", Str("1.2.9\0")) : new byte[0] };
+            string path = Write(TempFolder(), "s.dcm", File(Explicit, Image(Explicit, 4, 3, 1, extra)));
+            DICOM_File.Parse(path, out DataSet set, out _);
+            var study = new Study("1.2.3.1", "", new Patient("Doe^John", "ID42"));
+            bool followed = false;
+            foreach (string uid in new[] { "1.2.3.2", "1.2.3.3" })
+            {
+                var series = new Series(Path.GetDirectoryName(path), uid, study, set);
+                series.Frames = new System.Collections.Generic.List<Series.DefaultFrameData> { new Series.DefaultFrameData(new Size(4, 3), null, new ushort[12], new DICOM_File(path, null, series), 0) };
+                series.OnScrollIndex += (sender, index) => followed |= sender != study.Series["1.2.3.2"];
+                study.Series.Add(uid, series);
+            }
+
+            study.Series["1.2.3.2"].DoScroll(0, true, new System.Collections.Generic.List<Study>());
+
+            Assert.False(followed);
+        }
+
         [Fact]
         public void Modalities_Contains_MatchesSelectedFlagsExactly()
         {

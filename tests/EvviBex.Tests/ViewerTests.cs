@@ -44,6 +44,17 @@ namespace EvviBex.Tests
             }
         }
 
+        /// <summary>
+        /// Mono's WindowsFormsSynchronizationContext posts a worker's completion through one static control, made on the
+        /// thread that first needed it; xunit may run this test on another thread, so that control is made anew here.
+        /// </summary>
+        static void PostToThisThread()
+        {
+            var control = new Control();
+            control.CreateControl();
+            typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, control);
+        }
+
         static byte[] Slice(string patient, string series, double location, int instance) =>
             AppTests.Slice(patient, series, "MR", location, Element(Explicit, 0x0020, 0x0013, "IS", Str(instance.ToString())));
 
@@ -60,6 +71,7 @@ namespace EvviBex.Tests
         [Fact]
         public void Viewer_LoadsScrollsSyncsEditsAndReleasesFrames()
         {
+            PostToThisThread();
             string root = TempFolder();
             Write(root, "a1.dcm", Slice("P1", "1.1", 10, 1));
             Write(root, "a2.dcm", Slice("P1", "1.1", 20, 2));
@@ -130,6 +142,7 @@ namespace EvviBex.Tests
         [InlineData(2)]
         public void Blotch_OnTheLastFrameOfASeries_IsSavedOnThatFrameOfItsFile(int frames)
         {
+            PostToThisThread();
             string root = TempFolder();
             for (int n = 1; n <= 2; n++)
                 Write(root, n + ".dcm", File(Explicit, Image(Explicit, 4, 3, frames, Element(Explicit, 0x0020, 0x0013, "IS", Str(n.ToString())), frames == 1 ? Element(Explicit, 0x0028, 0x0008, "IS", Str("1")) : new byte[0])));

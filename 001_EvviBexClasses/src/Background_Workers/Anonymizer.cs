@@ -359,7 +359,7 @@ namespace EvviBex.Classes.Background_Workers
 
                                             byte[] newFile = file.Anonymize(buffer,
                                                 dataset,
-                                                arguments.originalName ? null : name + study.timepoint,
+                                                arguments.originalName ? null : name + (arguments.appendTimePoint ? study.timepoint : ""),
                                                 anonId,
                                                 anonimizedBirthdate,
                                                 arguments.anonymizeImageDates,

@@ -595,14 +595,15 @@ namespace EvviBex.Classes.Custom_Controls
                         {
                             try
                             {
-                                // A path without an extension is given .jpg. Image.Save(path) then
-                                // picks the format on its own, not from the chosen filter.
+                                // A path without an extension is given .jpg. The image is saved in
+                                // the format of the extension: .png PNG, .bmp BMP, otherwise JPEG.
                                 if (!System.IO.Path.HasExtension(path))
                                     path = System.IO.Path.ChangeExtension(path, ".jpg");
                                 if (!System.IO.Path.IsPathRooted(path))
                                     throw new System.IO.IOException("An absolute path is required.");
 
-                                image.Save(path);
+                                string extension = System.IO.Path.GetExtension(path).ToLowerInvariant();
+                                image.Save(path, extension == ".png" ? ImageFormat.Png : extension == ".bmp" ? ImageFormat.Bmp : ImageFormat.Jpeg);
                             }
                             catch (Exception e)
                             {

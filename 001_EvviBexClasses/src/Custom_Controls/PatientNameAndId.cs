@@ -98,15 +98,14 @@ namespace EvviBex.Classes.Custom_Controls
                         else
                             PatientId_TextBox.SetValid(true);
 
-                        // Reading this property can show dialogs. Because of short-circuiting,
-                        // when both send and save are set and the user answers No to the first
-                        // prompt, the save prompt follows. Confirming accepts the empty fields and
-                        // clears both error marks.
+                        // Reading this property can show dialogs. Every prompt that applies (send,
+                        // then save) must be confirmed; No or Cancel stops at that prompt.
+                        // Confirming accepts the empty fields and clears both error marks.
                         if (!valid
-                            && ((MainForm.anonymizationArguments.send
-                            && MessageBox.Show("You have not specified a new patient name and/or ID, and therefore, these will not be replaced during the upload process. Please confirm that all images have already been anonymized. You must not send any patient identifying information to Northwind Imaging.", "Please Confirm", MessageBoxButtons.YesNo) == DialogResult.Yes)
-                            || (MainForm.anonymizationArguments.save
-                            && MessageBox.Show("You have not specified a new patient name and/or ID, and therefore, these will not be replaced when saved.", "Please Confirm", MessageBoxButtons.OKCancel) == DialogResult.OK)))
+                            && (!MainForm.anonymizationArguments.send
+                            || MessageBox.Show("You have not specified a new patient name and/or ID, and therefore, these will not be replaced during the upload process. Please confirm that all images have already been anonymized. You must not send any patient identifying information to Northwind Imaging.", "Please Confirm", MessageBoxButtons.YesNo) == DialogResult.Yes)
+                            && (!MainForm.anonymizationArguments.save
+                            || MessageBox.Show("You have not specified a new patient name and/or ID, and therefore, these will not be replaced when saved.", "Please Confirm", MessageBoxButtons.OKCancel) == DialogResult.OK))
                         {
                             valid = true;
                             PatientName_TextBox.SetValid(true);

@@ -491,6 +491,10 @@ namespace EvviBex.Classes.Forms
 				return;
 			}
 
+			// Without an answer from the server no studies are stored, so the login page asks again.
+			if (activeStudiesJSON == null)
+				return;
+
 			List<ActiveStudy> activeStudies = new List<ActiveStudy>();
 			// AddStudies is called before the built-in studies are appended.
 			activeStudies.Add(JsonConvert.DeserializeObject<ActiveStudy[]>(activeStudiesJSON));
@@ -701,7 +705,7 @@ namespace EvviBex.Classes.Forms
 									"Would you like to download it?", "Update Avaliable",
 									MessageBoxButtons.YesNo) == DialogResult.Yes)
 						{
-							Process.Start("https://www.imaging-portal.example/mriportal/anonymizerdownload/");
+							Process.Start(Settings.Default.Website + Urls.AnonymizerDownload);
 							this.Close();
 						}
 					}

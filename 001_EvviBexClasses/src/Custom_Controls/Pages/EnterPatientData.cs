@@ -386,6 +386,7 @@ public class EnterPatientData : UserControl
             else
             {
                 Visit_Panel.Visible = false;
+                MainForm.anonymizationArguments.sendFields.visitInd = -1;
             }
 
             StartingSequence_Panel.Visible = Study != null && Study.StartSequenceChoice;
@@ -497,7 +498,7 @@ public class EnterPatientData : UserControl
             bool error = false;
 
             // Visible is false when Visit_Panel is hidden. In that case the visit check is skipped
-            // and visitInd keeps whatever value it already had.
+            // and visitInd stays at the -1 that ShowPage set.
             if (Visit_ComboBox.Visible == true)
             {
                 // With a DropDownList, text not found in Items means no visit is selected.
