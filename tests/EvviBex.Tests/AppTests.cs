@@ -69,6 +69,25 @@ namespace EvviBex.Tests
         }
 
         [Fact]
+        public void BottomPages_FitTheDefaultWindow()
+        {
+            using (var form = new MainForm())
+            {
+                typeof(MainForm).GetMethod("MainForm_Load", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+                form.Show();
+                var bottom = ViewerTests.Get<Panel>(form, "ScanBottomHalf");
+                var select = ViewerTests.Get<Classes.Custom_Controls.Pages.SelectDestination>(form, "SelectDestination");
+                var page = ViewerTests.Get<Classes.Custom_Controls.Pages.EnterPatientData>(form, "EnterPatientData");
+                Button anonymize = ViewerTests.Get<Button>(page, "Anonymize_Button");
+
+                Assert.True(select.Height <= bottom.Height);
+                Assert.True(anonymize.Bottom <= anonymize.Parent.Height);
+                Assert.False(ViewerTests.Get<Control>(page, "PatientNameAndId").Bounds.IntersectsWith(anonymize.Bounds));
+                Assert.False(ViewerTests.Get<Control>(page, "PatientNameAndId").Bounds.IntersectsWith(ViewerTests.Get<CheckBox>(page, "AnonymizeBirthdate_CheckBox").Bounds));
+            }
+        }
+
+        [Fact]
         public void Scan_GroupsSubfolderFilesByPatientStudyAndSeries()
         {
             string root = MakeScanFolder();

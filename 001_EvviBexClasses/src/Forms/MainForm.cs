@@ -74,6 +74,9 @@ namespace EvviBex.Classes.Forms
 		public MainForm()
 		{
 			InitializeComponent();
+			// Mono never scales a MinimumSize, so the page's is scaled here from the 144 DPI of the design.
+			if (Type.GetType("Mono.Runtime") != null)
+				SelectDestination.MinimumSize = new System.Drawing.Size((int)(SelectDestination.MinimumSize.Width * CurrentAutoScaleDimensions.Width / 144), (int)(SelectDestination.MinimumSize.Height * CurrentAutoScaleDimensions.Height / 144));
 			this.Size = Settings.Default.FormSize;
 			this.Text = AssemblyTitle;
 		}

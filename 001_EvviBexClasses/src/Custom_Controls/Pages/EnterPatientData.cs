@@ -330,6 +330,15 @@ public class EnterPatientData : UserControl
         public EnterPatientData()
         {
             InitializeComponent();
+            // Mono scales the nested PatientNameAndId's location but not its size, and never a
+            // MinimumSize, so both are scaled here from the 288 DPI of the design.
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                float scale = CurrentAutoScaleDimensions.Height / 288;
+                PatientNameAndId.Size = new System.Drawing.Size((int)(PatientNameAndId.Width * scale), (int)(PatientNameAndId.Height * scale));
+                Anonymize_Button.MinimumSize = System.Drawing.Size.Empty;
+                Anonymize_Button.Height = (int)(96 * scale);
+            }
         }
         #endregion
 
