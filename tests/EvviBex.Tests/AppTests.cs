@@ -74,7 +74,6 @@ namespace EvviBex.Tests
             using (var form = new MainForm())
             {
                 typeof(MainForm).GetMethod("MainForm_Load", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
-                form.Show();
                 var bottom = ViewerTests.Get<Panel>(form, "ScanBottomHalf");
                 var select = ViewerTests.Get<Classes.Custom_Controls.Pages.SelectDestination>(form, "SelectDestination");
                 var page = ViewerTests.Get<Classes.Custom_Controls.Pages.EnterPatientData>(form, "EnterPatientData");
