@@ -271,7 +271,7 @@ namespace EvviBex.Tests
             {
                 var series = new Series(Path.GetDirectoryName(path), uid, study, set);
                 series.Frames = new System.Collections.Generic.List<Series.DefaultFrameData> { new Series.DefaultFrameData(new Size(4, 3), null, new ushort[12], new DICOM_File(path, null, series), 0) };
-                series.OnScrollIndex += (sender, index) => followed |= sender != study.Series["1.2.3.2"];
+                series.OnScrollIndex += (sender, index) => followed |= !ReferenceEquals(sender, study.Series["1.2.3.2"]);
                 study.Series.Add(uid, series);
             }
 
