@@ -777,16 +777,8 @@ namespace RENTAREX
                         dataLength -= TransferSyntaxElement.ValueLength;
                         (TransferSyntaxElement as ValueDataElement).Value = Encoding.ASCII.GetBytes("1.2.840.10008.1.2.1");
                         dataLength += TransferSyntaxElement.ValueLength;
-                        writeElement = new PixelDataElement(element.Tag, (element as PixelDataElement).Frames[frame_index], new_dataSet, element.VR);
                     }
-                    else if (element is PixelDataElement)
-                    {
-                        writeElement = new PixelDataElement(element.Tag, (element as PixelDataElement).Frames[frame_index], new_dataSet, element.VR);
-                    }
-                    else
-                    {
-                        writeElement = element;
-                    }
+                    writeElement = element is PixelDataElement ? new PixelDataElement(element.Tag, (element as PixelDataElement).Frames[frame_index], new_dataSet, element.VR) : element;
                 }
 
                 if (writeElement != null)
