@@ -621,7 +621,7 @@ namespace RENTAREX.DataElements
                 byte[] littleEndianBytes = new byte[words.Length * bytesPerPixel];
                 for (int i = 0; i < littleEndianBytes.Length; i++)
                 {
-                    littleEndianBytes[i] = BitConverter.GetBytes(words[i / bytesPerPixel])[i % bytesPerPixel];
+                    littleEndianBytes[i] = (byte)(words[i / bytesPerPixel] >> (8 * (i % bytesPerPixel)));
                 }
 
                 return littleEndianBytes;
