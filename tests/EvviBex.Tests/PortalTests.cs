@@ -82,8 +82,9 @@ namespace EvviBex.Tests
         }
 
         [Fact]
-        public void PortalDown_UpdateCheckFails_AndNoStudiesAreStored()
+        public void PortalDown_UpdateCheckFails_BuiltInStudiesStillLogInOnceThePortalAnswers()
         {
+            string website = (string)Settings["Website"];
             Settings["Website"] = $"http://127.0.0.1:{FreePort()}/";
             using (var form = new MainForm())
             {
@@ -93,7 +94,26 @@ namespace EvviBex.Tests
                 ViewerTests.Call(form, "SaveServerActiveStudies", new object[] { null });
 
                 var logIn = typeof(MainForm).GetField("LogIn", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-                Assert.Null(ViewerTests.Get<List<ServerSide.ActiveStudy>>(logIn, "ActiveStudies"));
+                Assert.False(ViewerTests.Get<bool>(logIn, "ServerStudiesReceived"));
+                var arguments = (Anonymizer.Arguments)typeof(MainForm).GetField("anonymizationArguments", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                arguments.send = true;
+                arguments.ActiveStudy = null;
+                string Continue(string reason)
+                {
+                    ViewerTests.Get<System.Windows.Forms.RadioButton>(logIn, reason).Checked = true;
+                    ViewerTests.Call(logIn, "ReasonContinue_Button_Click", null, EventArgs.Empty);
+                    return ViewerTests.Get<System.Windows.Forms.Label>(logIn, "LoginUsername_Label").Text;
+                }
+                Assert.Equal("Email Address", Continue("ReasonSecondOpinion_RadioButton"));
+                Assert.Equal("Username", Continue("ReasonResearch_RadioButton"));
+
+                Settings["Website"] = website;
+                ViewerTests.PostToThisThread();
+                ViewerTests.Get<System.Windows.Forms.TextBox>(logIn, "LoginUsername_TextBox").Text = "researcher";
+                ViewerTests.Get<System.Windows.Forms.TextBox>(logIn, "LoginPassword_TextBox").Text = "research-secret";
+                ViewerTests.Call(logIn, "LoginContinue_Button_Click", null, EventArgs.Empty);
+                ViewerTests.WaitFor(() => arguments.ActiveStudy != null);
+                Assert.Equal("Research", arguments.ActiveStudy.DisplayName);
             }
         }
 

@@ -48,7 +48,7 @@ namespace EvviBex.Tests
         /// Mono's WindowsFormsSynchronizationContext posts a worker's completion through one static control, made on the
         /// thread that first needed it; xunit may run this test on another thread, so that control is made anew here.
         /// </summary>
-        static void PostToThisThread()
+        internal static void PostToThisThread()
         {
             var control = new Control();
             control.CreateControl();

@@ -494,13 +494,11 @@ namespace EvviBex.Classes.Forms
 				return;
 			}
 
-			// Without an answer from the server no studies are stored, so the login page asks again.
-			if (activeStudiesJSON == null)
-				return;
-
 			List<ActiveStudy> activeStudies = new List<ActiveStudy>();
-			// AddStudies is called before the built-in studies are appended.
-			activeStudies.Add(JsonConvert.DeserializeObject<ActiveStudy[]>(activeStudiesJSON));
+			// AddStudies is called before the built-in studies are appended. Without an answer from
+			// the server only the built-in studies are stored, so the login page asks again.
+			if (activeStudiesJSON != null)
+				activeStudies.Add(JsonConvert.DeserializeObject<ActiveStudy[]>(activeStudiesJSON));
 			this.LogIn.AddStudies(activeStudies);
 
 			// Custom studies.
@@ -510,6 +508,7 @@ namespace EvviBex.Classes.Forms
 				{ SkipEdit = true, LoginType = ActiveStudy.Login_Type.EmailAndCase });
 
 			LogIn.ActiveStudies = activeStudies;
+			LogIn.ServerStudiesReceived = activeStudiesJSON != null;
 		}
 
 		/// <summary>

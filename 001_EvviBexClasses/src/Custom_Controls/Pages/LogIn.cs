@@ -18,6 +18,7 @@ namespace EvviBex.Classes.Custom_Controls.Pages
     {
         internal System.Action OnBackButtonClicked;
         internal List<ActiveStudy> ActiveStudies;
+        internal bool ServerStudiesReceived;
         internal Classes.Forms.MainForm mainForm;
         private LoginWorker loggerInner;
         /// <summary>
@@ -56,7 +57,7 @@ namespace EvviBex.Classes.Custom_Controls.Pages
 
         public new void Show() {
             void ShowSendReasonPage() {
-                ReasonActiveStudy_RadioButton.Enabled = ((ActiveStudies != null) && ActiveStudies.Count > 0);
+                ReasonActiveStudy_RadioButton.Enabled = (ServerStudiesReceived && ActiveStudies.Count > 0);
                 // Index 0 is the "-- Select Study --" placeholder, so every time the page opens
                 // the choice starts unselected.
                 ReasonActiveStudy_ComboBox.SelectedIndex = 0;
@@ -67,7 +68,7 @@ namespace EvviBex.Classes.Custom_Controls.Pages
             // On Yes the studies are fetched and saved again, then Show re-enters and checks the
             // list once more. No opens the page with the study option disabled. Cancel leaves the
             // page hidden.
-            if (ActiveStudies == null || ActiveStudies.Count == 0) {
+            if (!ServerStudiesReceived || ActiveStudies.Count == 0) {
                 switch (MessageBox.Show("No active studies were found on startup.\n\nWould you like to try again?.", "No Active Studies Found", MessageBoxButtons.YesNoCancel)) {
                     case DialogResult.Yes:
                         string json = GetActiveStudies();
