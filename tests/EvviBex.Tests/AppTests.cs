@@ -164,6 +164,13 @@ namespace EvviBex.Tests
             Assert.Equal(2, anonymizer.report.Count);
             using (var report = new Report(anonymizer.report, false))
                 Assert.Equal(2, ViewerTests.Get<DataGridView>(report, "Report_DataGridView").Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
+            // Save To File writes each row's ToString; P1's row lists two modalities.
+            var rows = new List<string[]>();
+            using (var csv = new Microsoft.VisualBasic.FileIO.TextFieldParser(new StringReader(string.Concat(anonymizer.report))) { Delimiters = new[] { "," } })
+                while (!csv.EndOfData)
+                    rows.Add(csv.ReadFields());
+            Assert.All(rows, row => Assert.Equal(8, row.Length));
+            Assert.Contains(rows, row => row[1] == "P1" && row[4].Split(',').Length == 2);
         }
 
         [Fact]

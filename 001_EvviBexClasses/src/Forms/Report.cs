@@ -79,9 +79,10 @@ namespace EvviBex.Classes.Forms {
             }
             /// <summary>
             /// Field order must match the header written in SaveToFile_Button_Click. Each item ends
-            /// with CRLF, so joined items give one line per patient.
+            /// with CRLF, so joined items give one line per patient. A list of modalities is quoted,
+            /// as it holds commas.
             /// </summary>
-            public override string ToString() => $"{oldPatientName},{oldPatientId},{newPatientName},{newPatientId},{modality},{failedAnonymization},{failedUploads},{successfullUploads}\r\n";
+            public override string ToString() => $"{oldPatientName},{oldPatientId},{newPatientName},{newPatientId},{(modality?.Contains(",") == true ? $"\"{modality}\"" : modality)},{failedAnonymization},{failedUploads},{successfullUploads}\r\n";
         }
     }
 }
