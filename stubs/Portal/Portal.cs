@@ -10,6 +10,8 @@ using System.Net;
 using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using RENTAREX;
+using RENTAREX.DataElements;
 
 namespace Portal
 {
@@ -116,7 +118,8 @@ namespace Portal
 
         /// <summary>
         /// "fail" for wrong credentials; on the static login "id=count", where count is one more than
-        /// the patients already uploaded under that id; else the account's patients, or "none".
+        /// the patients already uploaded under that id (the distinct Patient IDs of its stored files);
+        /// else the account's patients, or "none".
         /// </summary>
         private string Login(string loginUrl, string username, string password)
         {
@@ -127,16 +130,23 @@ namespace Portal
             {
                 string id = (string)account["id"];
                 string folder = Path.Combine(uploadFolder, id);
-                int uploaded = Directory.Exists(folder) ? Directory.GetDirectories(folder).Length : 0;
+                int uploaded = Directory.Exists(folder) ? Directory.GetFiles(folder, "*.dcm", SearchOption.AllDirectories).Select(PatientId).Distinct().Count() : 0;
                 return string.Format("{0}={1}", id, uploaded + 1);
             }
             JArray patients = (JArray)account["patients"];
             return patients == null || patients.Count == 0 ? "none" : patients.ToString(Formatting.None);
         }
 
+        private static string PatientId(string file)
+        {
+            DICOM_File.Parse(file, out DataSet dataSet, out _);
+            return (dataSet[Tag.Identifier.PatientID] as ValueDataElement)?.GetString();
+        }
+
         /// <summary>
-        /// Static-login ids end in the sequence number the program adds (RES7 gives RES701, RES702),
-        /// so the first folder is the patient id and the second the visit.
+        /// The first folder is the patient id the program sends: the study patient's Db_Id, or on the
+        /// static login the id it answered (RES7 for every patient, whose files carry RES71, RES72);
+        /// the second is the visit.
         /// </summary>
         private string Store(string patientId, string visit, byte[] file)
         {
