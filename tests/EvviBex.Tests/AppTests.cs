@@ -213,6 +213,41 @@ namespace EvviBex.Tests
         }
 
         [Fact]
+        public void Done_AfterAStudyWithoutMoreOptions_TheNextSaveKeepsEveryModality()
+        {
+            string root = MakeScanFolder();
+            using (var form = new MainForm())
+            {
+                typeof(MainForm).GetMethod("MainForm_Load", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+                var arguments = (Anonymizer.Arguments)typeof(MainForm).GetField("anonymizationArguments", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                var select = ViewerTests.Get<Classes.Custom_Controls.Pages.SelectDestination>(form, "SelectDestination");
+                Anonymizer Save(ServerSide.ActiveStudy study)
+                {
+                    ViewerTests.Call(select, "SaveLocally_Button_Click", null, EventArgs.Empty);
+                    arguments.ActiveStudy = study ?? arguments.ActiveStudy;
+                    arguments.patients = Scan(root).ToList();
+                    arguments.newName = "Anon";
+                    arguments.newId = "A";
+                    arguments.saveFields.originalRoot = root;
+                    arguments.saveFields.newRoot = TempFolder();
+                    var anonymizer = new Anonymizer();
+                    var done = false;
+                    anonymizer.RunWorkerCompleted += (s, e) => done = true;
+                    anonymizer.RunWorkerAsync(arguments);
+                    ViewerTests.WaitFor(() => done);
+                    return anonymizer;
+                }
+                ViewerTests.PostToThisThread();
+
+                Assert.Equal(3, Save(new ServerSide.ActiveStudy(null, null, "SecondOpinion", "%PatientName%", "%PatientId%", null, false)).imagesProcessed);
+                ViewerTests.Call(ViewerTests.Get<Classes.Custom_Controls.Pages.AnonymizationProgress>(form, "AnonymizationProgress"), "Done_Button_Click", null, EventArgs.Empty);
+
+                Assert.Equal(4, Save(null).imagesProcessed);
+                Assert.False(arguments.randomizePatientOrder);
+            }
+        }
+
+        [Fact]
         public void EnterPatientData_StudyWithoutVisits_DropsTheVisitOfAnEarlierUpload()
         {
             var arguments = (Anonymizer.Arguments)typeof(MainForm).GetField("anonymizationArguments", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);

@@ -8,7 +8,7 @@ namespace EvviBex.Classes.Custom_Controls.Pages
     /// <summary>
     /// Page shown while the anonymizer runs. The anonymizer raises no progress events, so a timer
     /// polls its image counts; Cancel asks the worker to stop, and after Stop the Done button
-    /// returns to the start page through mainForm.
+    /// resets the run's fields and returns to the start page through mainForm.
     /// </summary>
     public class AnonymizationProgress : UserControl
     {
@@ -76,6 +76,7 @@ namespace EvviBex.Classes.Custom_Controls.Pages
 
         private void Done_Button_Click(object sender, EventArgs e)
         {
+            mainForm.ResetFields();
             mainForm.ShowStartPage();
         }
 
