@@ -137,10 +137,10 @@ namespace EvviBex.Tests
         internal static Anonymizer Run(Anonymizer.Arguments arguments)
         {
             var anonymizer = new Anonymizer();
-            var done = new ManualResetEventSlim();
-            anonymizer.RunWorkerCompleted += (s, e) => done.Set();
+            var done = false;
+            anonymizer.RunWorkerCompleted += (s, e) => done = true;
             anonymizer.RunWorkerAsync(arguments);
-            Assert.True(done.Wait(TimeSpan.FromSeconds(60)));
+            ViewerTests.WaitFor(() => done);
             return anonymizer;
         }
 
@@ -230,12 +230,7 @@ namespace EvviBex.Tests
                     arguments.newId = "A";
                     arguments.saveFields.originalRoot = root;
                     arguments.saveFields.newRoot = TempFolder();
-                    var anonymizer = new Anonymizer();
-                    var done = false;
-                    anonymizer.RunWorkerCompleted += (s, e) => done = true;
-                    anonymizer.RunWorkerAsync(arguments);
-                    ViewerTests.WaitFor(() => done);
-                    return anonymizer;
+                    return Run(arguments);
                 }
                 ViewerTests.PostToThisThread();
 
