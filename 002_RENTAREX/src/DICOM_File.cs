@@ -498,8 +498,8 @@ namespace RENTAREX
         }
 
         /// <summary>
-        /// Re-reads and re-parses the file from disk on every call; parse errors are swallowed, so
-        /// a failed read leaves data null and GetDimensions will throw on it.
+        /// Re-reads and re-parses the file from disk on every call; a parse error that leaves no
+        /// data set is thrown to the caller.
         /// </summary>
         public Tuple<Size, Window, ushort[]> GetImageData(int bitmapIndex = 0)
         {
@@ -513,7 +513,11 @@ namespace RENTAREX
                     Parse(FilePath, out data, out _);
                 }
                 catch (Exception)
-                { }
+                {
+                    // A partly read data set is still used; a file that could not be read at all
+                    // gives its own error.
+                    if (data == null) throw;
+                }
                 size = GetDimensions(data);
                 if (size.Width > -1 && size.Height > -1)
                 {
@@ -541,7 +545,9 @@ namespace RENTAREX
                     Parse(FilePath, out data, out _);
                 }
                 catch (Exception)
-                { }
+                {
+                    if (data == null) throw;
+                }
                 size = GetDimensions(data);
                 if (size.Width > -1 && size.Height > -1)
                 {
@@ -754,7 +760,9 @@ namespace RENTAREX
                 Parse(FilePath, out dataSet, out preamble);
             }
             catch (Exception)
-            { }
+            {
+                if (dataSet == null) throw;
+            }
 
             int dataLength = 0;
             if (preamble != null && preamble.Length != 0)

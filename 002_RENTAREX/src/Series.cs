@@ -190,10 +190,10 @@ namespace RENTAREX
             var fileCount = Files.Count;
             Image[] thumbnails = null;
             //Attempts to build a thumbnail from the very center of the stack of images.
-            //If that fails, for continuity sake, use the images in this center-first incrementing order: 1, -1, 2, -2, 3, -3, ...
+            //If that fails, for continuity sake, use the images in this center-first incrementing order: -1, 1, -2, 2, -3, 3, ...
             for (int i = 0; i < fileCount && thumbnails == null; i++)
             {
-                var fileIndex = fileCount / 2 + ((i % 2 == 1) ? i / 2 : -i / 2);
+                var fileIndex = fileCount / 2 + ((i % 2 == 1) ? -(i + 1) / 2 : i / 2);
                 var file = Files[fileIndex];
                 // Uses the middle frame of the chosen file. The loop stops at the first file that
                 // yields image data.
@@ -286,6 +286,7 @@ namespace RENTAREX
         public OnFrameLoaded FrameLoaded;
         public OnLoadCompleted LoadCompleted;
         private bool _disposeFrames = false;
+        private readonly object framesLock = new object();
 
         public Action OnUpdateViewers;
 
@@ -297,17 +298,25 @@ namespace RENTAREX
         {
             if (!seriesLoader.IsBusy && Frames == null)
             {
-                FrameLoaded += onFrameLoaded;
-                LoadCompleted += onLoadCompleted;
+                // No load is running, so handlers left by viewers of an earlier, released load
+                // are replaced.
+                FrameLoaded = onFrameLoaded;
+                LoadCompleted = onLoadCompleted;
                 _disposeFrames = false;
                 Frames = new List<DefaultFrameData>();
                 seriesLoader?.LoadSeries(this, (frame) =>
                 {
                     // This callback runs inside the loader's DoWork, so FrameLoaded handlers are
                     // called on the background thread, not the UI thread. The null check matters
-                    // because frames can be released while loading is still being unwound.
-                    Frames?.Add(frame);
-                    FrameLoaded?.Invoke(frame);
+                    // because frames can be released while loading is still being unwound. The
+                    // frame is added, and the handlers read, under the lock a late caller joins by.
+                    OnFrameLoaded frameLoaded;
+                    lock (framesLock)
+                    {
+                        Frames?.Add(frame);
+                        frameLoaded = FrameLoaded;
+                    }
+                    frameLoaded?.Invoke(frame);
                 },
                 (e, skipped) =>
                 {
@@ -327,24 +336,42 @@ namespace RENTAREX
                 if (Frames != null)
                 {
                     BackgroundWorker frameWorker = new BackgroundWorker();
+                    int replayed = 0;
                     frameWorker.DoWork += (object sender, DoWorkEventArgs e) =>
                     {
                         // Frames is read live, so frames the loader adds while this replay runs
                         // are still delivered.
-                        for (int i = 0; i < Frames.Count; i++)
-                            onFrameLoaded?.Invoke(Frames[i]);
+                        while (true)
+                        {
+                            DefaultFrameData frame;
+                            lock (framesLock)
+                            {
+                                if (Frames == null || replayed >= Frames.Count)
+                                    break;
+                                frame = Frames[replayed++];
+                            }
+                            onFrameLoaded?.Invoke(frame);
+                        }
                     };
                     frameWorker.RunWorkerCompleted += (object sender, RunWorkerCompletedEventArgs e) =>
                     {
                         // Late callers attach to the live events only while the loader is still
-                        // running. Otherwise they get an immediate completion that reports zero
-                        // skipped images.
-                        if (seriesLoader.IsBusy)
+                        // running, after the frames it added since the replay. Otherwise they get
+                        // an immediate completion that reports zero skipped images.
+                        List<DefaultFrameData> missed;
+                        bool busy;
+                        lock (framesLock)
                         {
-                            FrameLoaded += onFrameLoaded;
-                            LoadCompleted += onLoadCompleted;
+                            missed = Frames?.Skip(replayed).ToList();
+                            busy = seriesLoader.IsBusy;
+                            if (busy)
+                            {
+                                FrameLoaded += onFrameLoaded;
+                                LoadCompleted += onLoadCompleted;
+                            }
                         }
-                        else
+                        missed?.ForEach(frame => onFrameLoaded?.Invoke(frame));
+                        if (!busy)
                             onLoadCompleted?.Invoke(new RunWorkerCompletedEventArgs(null, null, false), 0);
                     };
                     frameWorker.RunWorkerAsync();
@@ -368,12 +395,15 @@ namespace RENTAREX
                 }
                 else
                 {
-                    while (Frames.Count > 0)
+                    lock (framesLock)
                     {
-                        Frames[0].Dispose();
-                        Frames.RemoveAt(0);
+                        while (Frames.Count > 0)
+                        {
+                            Frames[0].Dispose();
+                            Frames.RemoveAt(0);
+                        }
+                        Frames = null;
                     }
-                    Frames = null;
                     _disposeFrames = false;
                     // Pixel arrays are large, so a collection is forced to return their memory
                     // straight away.
@@ -507,7 +537,7 @@ namespace RENTAREX
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return UID == null ? 0 : UID.GetHashCode();
         }
         /// <summary>
         /// Series are equal when their UIDs match, and two null UIDs also match.

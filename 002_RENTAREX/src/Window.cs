@@ -73,6 +73,8 @@ namespace RENTAREX
 
         public Window(double center, double width, int bitsStored, double rescaleSlope, double rescaleIntercept, bool signedPixels, bool invertedColor, VOI_LUT lookupTableFunction)
         {
+            // The function is set first, since the width setter clamps by it.
+            this.lookupTableFunction = lookupTableFunction;
             this.width = width == -1 ? (float)Math.Pow(2, bitsStored) : width;
             this.center = center == -1 ? this.width / 2 : center;
 
@@ -80,7 +82,6 @@ namespace RENTAREX
             this.rescaleIntercept = rescaleIntercept;
             signedImagePixels = signedPixels;
             this.invertedColor = invertedColor;
-            this.lookupTableFunction = lookupTableFunction;
         }
         public int Calculate(ushort rawPixel, int minOutput = 0, int maxOutput = 255)
         {
@@ -94,7 +95,11 @@ namespace RENTAREX
                 realValue = rawPixel * rescaleSlope + rescaleIntercept;
             }
             int output = 0;
-            if (realValue <= lowValue)
+            if (lookupTableFunction == VOI_LUT.SIGMOID)
+            {
+                output = (int)((maxOutput - minOutput) / (1 + Math.Exp(-4 * (realValue - center) / width)) + minOutput);
+            }
+            else if (realValue <= lowValue)
             {
                 output = minOutput;
             }
@@ -115,7 +120,7 @@ namespace RENTAREX
             }
             if (invertedColor)
             {
-                output = maxOutput - output;
+                output = maxOutput + minOutput - output;
             }
             return output;
         }

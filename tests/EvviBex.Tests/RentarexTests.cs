@@ -96,6 +96,37 @@ namespace EvviBex.Tests
             Assert.Equal(107, multi.GetImageData(1).Item3[7]);
         }
 
+        [Fact]
+        public void GetImageData_FileGoneFromDisk_ThrowsTheReadError()
+        {
+            string path = Write(TempFolder(), "gone.dcm", File(Explicit, Image(Explicit, 4, 3, 2)));
+            DICOM_File file = Open(path);
+            System.IO.File.Delete(path);
+
+            Assert.Throws<FileNotFoundException>(() => file.GetImageData());
+            Assert.Throws<FileNotFoundException>(() => file.GetImageData(1));
+            Assert.Throws<FileNotFoundException>(() => file.ExtractFrameFile(1));
+        }
+
+        [Fact]
+        public void DecimalStrings_KeepTheirPrecision_AndAnEmptyAttributeGivesNull()
+        {
+            byte[][] extra =
+            {
+                Element(Explicit, 0x0020, 0x0037, "DS", Str("0.123456789\\1\\0\\0\\0\\1")),
+                Element(Explicit, 0x0020, 0x1041, "DS", Str("-12.3456789")),
+                Element(Explicit, 0x0028, 0x0009, "AT", new byte[0]),
+            };
+            string path = Write(TempFolder(), "ds.dcm", File(Explicit, Image(Explicit, 4, 3, 1, extra)));
+            DICOM_File.Parse(path, out DataSet set, out _);
+
+            DICOM_File file = new DICOM_File(path);
+
+            Assert.Equal(-12.3456789, file.SliceLocation);
+            Assert.Equal(0.123456789, file.Orientation[0]);
+            Assert.Null((set[Tag.Identifier.FrameIncrementPointer] as ValueDataElement).GetAttribute());
+        }
+
         [Theory]
         [InlineData("jpegll.dcm", 4096)]
         [InlineData("j2k.dcm", 4096)]
@@ -247,6 +278,7 @@ namespace EvviBex.Tests
             var rescaled = new Window(100, 51, 12, 2, -100, false, false, Window.VOI_LUT.LINEAR);
             var signed = new Window(0, 2, 16, 1, 0, true, false, Window.VOI_LUT.LINEAR);
             var exact = new Window(100, 200, 12, 1, 0, false, false, Window.VOI_LUT.LINEAR_EXACT);
+            var sigmoid = new Window(100, 50, 12, 1, 0, false, false, Window.VOI_LUT.SIGMOID);
 
             Assert.Equal(0, window.Calculate(74));
             Assert.Equal(255, window.Calculate(126));
@@ -255,6 +287,10 @@ namespace EvviBex.Tests
             Assert.Equal(130, rescaled.Calculate(100));
             Assert.Equal(0, signed.Calculate(ushort.MaxValue));
             Assert.Equal(63, exact.Calculate(50));
+            Assert.Equal(200, inverted.Calculate(74, 10, 200));
+            Assert.Equal(127, sigmoid.Calculate(100));
+            Assert.Equal(175, sigmoid.Calculate(110));
+            Assert.Equal(9, sigmoid.Calculate(60));
         }
 
         [Theory]

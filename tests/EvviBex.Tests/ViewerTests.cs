@@ -137,6 +137,47 @@ namespace EvviBex.Tests
             Assert.Null(b.Frames);
         }
 
+        [Fact]
+        public void LoadImages_ALateViewerGetsEveryFrame_AndAReleasedLoadLeavesNoViewerAttached()
+        {
+            PostToThisThread();
+            string root = TempFolder();
+            for (int n = 1; n <= 3; n++)
+                Write(root, n + ".dcm", Slice("P1", "1.1", n, n));
+            Series series = AppTests.Scan(root).Single().Studies.Values.Single().Series.Values.Single();
+
+            // The first viewer holds the loader at each frame until it is let go; the late
+            // viewer's replay ends after the first frame, and the loader adds the second before
+            // the late viewer joins (completions run only while this thread pumps messages).
+            var gate = new System.Threading.SemaphoreSlim(0);
+            series.LoadImages(frame => gate.Wait(), (e, skipped) => { });
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => series.Frames.Count == 1, 10000));
+            var late = new List<Series.DefaultFrameData>();
+            bool lateDone = false;
+            series.LoadImages(frame => { lock (late) late.Add(frame); }, (e, skipped) => lateDone = true);
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => late.Count == 1, 10000));
+            gate.Release();
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => series.Frames.Count == 2, 10000));
+            WaitFor(() => late.Count == 2);
+            gate.Release(10);
+            WaitFor(() => lateDone);
+            Assert.Equal(series.Frames, late);
+
+            // A load cancelled to release its frames never completes its viewer, and the next load
+            // does not deliver to it.
+            series.TryDisposeFrames();
+            int released = 0;
+            bool completed = false, reloaded = false;
+            series.LoadImages(frame => released++, (e, skipped) => completed = true);
+            series.TryDisposeFrames();
+            WaitFor(() => series.Frames == null);
+            int delivered = released;
+            series.LoadImages(frame => { }, (e, skipped) => reloaded = true);
+            WaitFor(() => reloaded);
+            Assert.Equal(delivered, released);
+            Assert.False(completed);
+        }
+
         [Theory]
         [InlineData(1)]
         [InlineData(2)]

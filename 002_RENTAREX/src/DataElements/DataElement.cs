@@ -119,7 +119,7 @@ namespace RENTAREX.DataElements
             {
                 if (BigEndian && !_bigEndian)
                 {
-                    if (VR.Equals(0x5355) || VR.Equals(0x5353) || VR.Equals(0x574F))
+                    if (VR.Equals(0x5441) || VR.Equals(0x5355) || VR.Equals(0x5353) || VR.Equals(0x574F))
                     {
                         return _value.EndianReverse(2);
                     }
@@ -344,7 +344,7 @@ namespace RENTAREX.DataElements
                 {
                     return PixelDataElement.Create(data, ref position, dataSet);
                 }
-                else if (IsSequence(data, dataSet.ImplicitVR && (ushort)(tag >> 16) != 0x0002, position))
+                else if (IsSequence(data, dataSet.ImplicitVR && (ushort)tag != 0x0002, position))
                 {
                     return new SequenceDataElement(data, ref position, dataSet);
                 }
@@ -401,7 +401,7 @@ namespace RENTAREX.DataElements
                     }
                 }
                 position += 2;
-                if (chunk1 == RENTAREX.Tag.Sequence.EndOfSequence || position + 4 >= data.Length)
+                if (chunk1 == RENTAREX.Tag.Sequence.EndOfSequence)
                 {
                     position += 6;
                     nestedUndefineds--;
@@ -409,6 +409,11 @@ namespace RENTAREX.DataElements
                     {
                         break;
                     }
+                }
+                else if (position + 4 >= data.Length)
+                {
+                    //the data ends before the closing tag
+                    break;
                 }
             }
             if (nestedUndefineds == 0)

@@ -160,7 +160,7 @@ namespace RENTAREX.DataElements
                         string input = floats[0].Trim();
                         // An empty first DS entry counts as zero, not the default.
                         if (input.Length == 0) result = 0;
-                        else result = float.Parse(input, System.Globalization.CultureInfo.InvariantCulture);
+                        else result = double.Parse(input, System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     case RENTAREX.VR.FD:
                         if(value.Length == 8) result = BitConverter.ToDouble(value, 0);
@@ -189,7 +189,7 @@ namespace RENTAREX.DataElements
                             // Blank entries between separators become zeros so the array keeps one
                             // entry per position.
                             if (input.Length == 0) result.Add(0);
-                            else result.Add(float.Parse(input, System.Globalization.CultureInfo.InvariantCulture));
+                            else result.Add(double.Parse(input, System.Globalization.CultureInfo.InvariantCulture));
                         }
                         break;
                     case RENTAREX.VR.FD:
@@ -214,7 +214,7 @@ namespace RENTAREX.DataElements
         {
             Tuple<ushort, ushort> result = null;
             byte[] value = Value;
-            if(value != null && value.Length % 4 == 0 && VR == (int)RENTAREX.VR.AT)
+            if(value != null && value.Length > 0 && value.Length % 4 == 0 && VR == (int)RENTAREX.VR.AT)
                 result = new Tuple<ushort, ushort>(BitConverter.ToUInt16(value, 0), BitConverter.ToUInt16(value, 2));
             return result;
         }
