@@ -31,14 +31,19 @@ namespace EvviBex.Classes
 
         public void Start()
         {
+            // A timer already running is stopped first, so only one ever ticks.
+            Stop();
             _enabled = true;
-            _drives.Clear();
-            // This takes a snapshot of each optical drive's ready state, so a disc already present
-            // at start is not reported as new.
-            var allDrives = DriveInfo.GetDrives().Where(drive => drive.DriveType.Equals(DriveType.CDRom));
-            foreach (var drive in allDrives)
+            lock (_drives)
             {
-                _drives.Add(drive.Name, drive.IsReady);
+                _drives.Clear();
+                // This takes a snapshot of each optical drive's ready state, so a disc already
+                // present at start is not reported as new.
+                var allDrives = DriveInfo.GetDrives().Where(drive => drive.DriveType.Equals(DriveType.CDRom));
+                foreach (var drive in allDrives)
+                {
+                    _drives.Add(drive.Name, drive.IsReady);
+                }
             }
 
             // Interval is in seconds and is read only here, so changing it takes effect at the
@@ -64,25 +69,34 @@ namespace EvviBex.Classes
         private void DriveTimerOnElapsed(object sender,
             ElapsedEventArgs elapsedEventArgs)
         {
-            var allDrives = DriveInfo.GetDrives().Where(drive => drive.DriveType.Equals(DriveType.CDRom));
-            foreach (var drive in allDrives)
+            // Ticks may overlap and Start may run meanwhile, so the drive states are read and set
+            // under a lock; the arrival is reported after it is released.
+            DriveInfo arrived = null;
+            lock (_drives)
             {
-                // A drive counts as arriving when it was unseen and is ready, or when it was
-                // recorded as not ready and is now ready.
-                if ((!_drives.ContainsKey(drive.Name) && drive.IsReady) ||
-                    (drive.IsReady && !_drives[drive.Name])) // just became ready
+                var allDrives = DriveInfo.GetDrives().Where(drive => drive.DriveType.Equals(DriveType.CDRom));
+                foreach (var drive in allDrives)
                 {
-                    // After a report the loop stops without setting the drive's state to true, so
-                    // a disc that stays in the drive is reported again on every tick.
-                    OnOpticalDiskArrived.Invoke(drive);
-                    break;
-                }
-                else if (!drive.IsReady)
-                {
-                    if (!_drives.ContainsKey(drive.Name)) _drives.Add(drive.Name, false);
-                    else _drives[drive.Name] = false;
+                    // A drive counts as arriving when it was unseen and is ready, or when it was
+                    // recorded as not ready and is now ready.
+                    if ((!_drives.ContainsKey(drive.Name) && drive.IsReady) ||
+                        (drive.IsReady && !_drives[drive.Name])) // just became ready
+                    {
+                        // The drive is recorded as ready, so a disc that stays in the drive is
+                        // reported once.
+                        _drives[drive.Name] = true;
+                        arrived = drive;
+                        break;
+                    }
+                    else if (!drive.IsReady)
+                    {
+                        if (!_drives.ContainsKey(drive.Name)) _drives.Add(drive.Name, false);
+                        else _drives[drive.Name] = false;
+                    }
                 }
             }
+            if (arrived != null)
+                OnOpticalDiskArrived.Invoke(arrived);
         }
     }
 }

@@ -65,8 +65,15 @@ namespace EvviBex.Classes
                 DoWork += TestLogin;
             }
 
-            private void LoginCompleted(object sender, EventArgs e)
+            private void LoginCompleted(object sender, RunWorkerCompletedEventArgs e)
             {
+                // An error TestLogin does not catch, such as a reply without "=", is reported as
+                // the login's exception.
+                if (e.Error != null)
+                {
+                    loginResult = LoginResult.Exception;
+                    exception = e.Error;
+                }
                 OnCompletion.Invoke(loginResult, _serverPatients, _username, _password);
             }
 
@@ -87,9 +94,8 @@ namespace EvviBex.Classes
 
                 data += "\r\n--AaB03x--\r\n";
 
-                // ASCII encoding turns any non-ASCII character in the username or password into
-                // '?', even though the part claims UTF-8.
-                var postData = Encoding.ASCII.GetBytes(data);
+                // UTF-8, as the username part declares, so non-ASCII credentials arrive intact.
+                var postData = Encoding.UTF8.GetBytes(data);
                 var request = WebRequest.Create(Settings.Default.Website + _loginUrl);
                 request.Method = "POST";
                 request.ContentType = "multipart/form-data; boundary=AaB03x";
@@ -129,7 +135,7 @@ namespace EvviBex.Classes
                             _serverPatients = new[] { new PatientInfo(patientinfo[0], new Dictionary<string, string> { { @"%PatientName%", patientinfo[0] }, { "%PatientId%", patientinfo[0] }, { "%repeat%", patientinfo[1] } }, null) };
 
                             // Int32.Parse throws FormatException here, and only WebException is
-                            // caught, so a badly formed reply escapes this handler.
+                            // caught, so a badly formed reply reaches LoginCompleted as an error.
                             MainForm.anonymizationArguments.startSequence = Int32.Parse(patientinfo[1]);
                         }
                         else

@@ -27,7 +27,7 @@ namespace EvviBex.Classes
             WriteLine(time_stamp + ": " + message);
         }
 
-        private static void WriteLine(string message)
+        private static void WriteLine(string message, int tries = 10)
         {
             try
             {
@@ -38,10 +38,10 @@ namespace EvviBex.Classes
             }
             catch (IOException)
             {
-                // When the file is locked the write waits 100 ms and tries again, with no limit,
-                // so a file that stays locked keeps this thread waiting indefinitely.
+                // When the file is locked the write waits 100 ms and tries again, ten tries in all;
+                // a file that stays locked loses the message.
                 Thread.Sleep(100);
-                WriteLine(message);
+                if (tries > 1) WriteLine(message, tries - 1);
             }
         }
 

@@ -122,8 +122,9 @@ namespace EvviBex.Classes
 			}
 
 			public override string ToString() => DisplayName;
-			public override bool Equals(object name) => DisplayName.Equals(name);
-			public override int GetHashCode() => unchecked(1460282102 * -1521134295) + EqualityComparer<string>.Default.GetHashCode(Db_Id);
+			// Equal to another patient with the same display name, or to that name itself.
+			public override bool Equals(object name) => name is PatientInfo other ? DisplayName == other.DisplayName : DisplayName != null && DisplayName.Equals(name);
+			public override int GetHashCode() => unchecked(1460282102 * -1521134295) + EqualityComparer<string>.Default.GetHashCode(DisplayName);
 		}
 
 		public enum SendType { ActiveStudy, Research, SecondOpinion }

@@ -193,6 +193,42 @@ namespace EvviBex.Tests
         }
 
         [Fact]
+        public void Save_PatientStudySeries_StudiesSharingADescription_GetTheirOwnFolders()
+        {
+            string root = TempFolder(), output = TempFolder();
+            byte[] knee = Element(Explicit, 0x0008, 0x1030, "LO", Str("Knee"));
+            var latin1 = System.Text.Encoding.GetEncoding("ISO-8859-1");
+            Write(Path.Combine(root, "a"), "1.dcm", Slice("P1", "1.1", "MR", 0, knee));
+            // The same patient's second study, under another study UID.
+            Write(Path.Combine(root, "b"), "1.dcm", latin1.GetBytes(latin1.GetString(Slice("P1", "2.1", "MR", 0, knee)).Replace("9.P1", "8.P1")));
+            var patients = Scan(root);
+            Assert.Equal(2, patients.Single().Studies.Count);
+
+            Anonymizer anonymizer = Run(SaveArguments(patients, root, output, Anonymizer.Arguments.FolderStructure.Patient_Study_Series));
+
+            Assert.Equal(2, anonymizer.imagesProcessed);
+            Assert.Equal(new[] { Path.Combine("Anon", "Patient 1", "Study 0001", "Series 0001", "Image 0001.dcm"), Path.Combine("Anon", "Patient 1", "Study 0002", "Series 0001", "Image 0001.dcm") }, Files(output));
+        }
+
+        [Fact]
+        public void Save_CancelledRun_StopsAfterTheImageInHand()
+        {
+            string root = MakeScanFolder(), output = TempFolder();
+            var arguments = SaveArguments(Scan(root).OrderBy(p => p.ID).ToArray(), root, output, Anonymizer.Arguments.FolderStructure.Original);
+            var anonymizer = new Anonymizer();
+            var done = false;
+            anonymizer.RunWorkerCompleted += (s, e) => done = true;
+
+            anonymizer.RunWorkerAsync(arguments);
+            anonymizer.CancelAsync();
+            ViewerTests.WaitFor(() => done);
+
+            // P1's study holds two checked series; only the first one's first image is saved.
+            Assert.Equal(1, anonymizer.imagesProcessed);
+            Assert.Single(Files(output));
+        }
+
+        [Fact]
         public void Save_WithoutTimePoints_AfterARunWithThem_NamesCarryNoLetter()
         {
             string root = TempFolder(), withTimePoints = TempFolder(), without = TempFolder();
@@ -266,6 +302,53 @@ namespace EvviBex.Tests
                 ViewerTests.Call(page, "Anonymize_Button_Click", page, EventArgs.Empty);
 
                 Assert.Equal(-1, arguments.sendFields.visitInd);
+            }
+        }
+
+        [Fact]
+        public void PatientNameAndId_DropDown_FindsTheTypedPatientPastOneWithoutAName()
+        {
+            var unnamed = new ServerSide.PatientInfo("", new Dictionary<string, string>(), "100");
+            var patient = new ServerSide.PatientInfo("K1", new Dictionary<string, string>(), "101");
+            var knee = new ServerSide.ActiveStudy(null, null, "Knee", "%PatientName%", "%PatientId%", null, false) { NameAndIdStyle = Classes.Custom_Controls.PatientNameAndId.Style.DropDown };
+            using (var names = new Classes.Custom_Controls.PatientNameAndId())
+            {
+                names.Display(new[] { unnamed, patient }, knee);
+                ViewerTests.Get<ComboBox>(names, "ComboBox").Text = "K1";
+
+                Assert.True(names.IsValid);
+                Assert.Same(patient, names.PatientInfo);
+            }
+        }
+
+        [Fact]
+        public void ShowThumbnails_DisposesTheTilesItReplaces()
+        {
+            var patients = Scan(MakeScanFolder()).ToList();
+            using (var display = new Classes.Custom_Controls.PatientDisplay())
+            {
+                patients.ForEach(patient => ViewerTests.Call(display, "AddPatientToTable", patient));
+                ViewerTests.Call(display, "ShowThumbnails", patients);
+                var panel = ViewerTests.Get<Classes.Custom_Controls.ScrollFlowLayoutPanel>(display, "SelectedPatientThumbnails_FlowLayoutPanel");
+                Control[] first = panel.Controls.Cast<Control>().ToArray();
+
+                ViewerTests.Call(display, "ShowThumbnails", patients);
+
+                Assert.Equal(3, first.Length);
+                Assert.All(first, tile => Assert.True(tile.IsDisposed));
+                Assert.Equal(3, panel.Controls.Count);
+            }
+        }
+
+        [Fact]
+        public void Log_WhileTheLogFileIsLocked_GivesUp()
+        {
+            string path = Path.Combine(Directory.GetParent(Application.UserAppDataPath).FullName, "log.log");
+            using (new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None))
+            {
+                var log = System.Threading.Tasks.Task.Run(() => Logging.Log("written while locked"));
+
+                Assert.True(log.Wait(TimeSpan.FromSeconds(10)));
             }
         }
 

@@ -178,6 +178,51 @@ namespace EvviBex.Tests
             Assert.False(completed);
         }
 
+        [Fact]
+        public void DicomPictureBox_DisposedAsAControl_LetsItsSeriesReleaseTheFrames()
+        {
+            PostToThisThread();
+            string root = TempFolder();
+            Write(root, "a1.dcm", Slice("P1", "1.1", 10, 1));
+            Series series = AppTests.Scan(root).Single().Studies.Values.Single().Series.Values.Single();
+            using (var host = new Form())
+            {
+                var box = new DicomPictureBox();
+                host.Controls.Add(box);
+                host.Show();
+                box.LoadSeries(series);
+                WaitFor(() => series.Frames?.Count == 1 && !box.UseWaitCursor);
+
+                ((Control)box).Dispose();
+
+                Assert.True(series.TryDisposeFrames());
+            }
+        }
+
+        [Fact]
+        public void Thumbnails_WhoseFileIsGone_ClearTheLoadingFlag()
+        {
+            PostToThisThread();
+            string root = TempFolder();
+            string path = Write(root, "a1.dcm", Slice("P1", "1.1", 10, 1));
+            Series series = AppTests.Scan(root).Single().Studies.Values.Single().Series.Values.Single();
+            System.IO.File.Delete(path);
+            using (var host = new Form())
+            {
+                var display = new PatientDisplay();
+                Call(display, "AddPatientToTable", series.Study.Patient);
+                var tiles = new Control[] { new ThumbnailBox(series), new CheckedThumbnailBox(series) };
+                host.Controls.AddRange(tiles.Append(display).ToArray());
+                host.Show();
+                foreach (Control tile in tiles)
+                {
+                    Call(tile, "OnPaint", new PaintEventArgs(host.CreateGraphics(), tile.ClientRectangle));
+                    Assert.True(tile.UseWaitCursor);
+                    WaitFor(() => !tile.UseWaitCursor);
+                }
+            }
+        }
+
         [Theory]
         [InlineData(1)]
         [InlineData(2)]

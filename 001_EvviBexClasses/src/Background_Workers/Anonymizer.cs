@@ -340,13 +340,17 @@ namespace EvviBex.Classes.Background_Workers
                                         Logging.Log(ex, false);
                                         // dataset is read here after a parse failure; the user
                                         // decides whether a file with missing tags is still
-                                        // anonymized. Other parse exceptions are ignored and the
-                                        // file is still processed.
+                                        // anonymized. Other parse exceptions are reported as an
+                                        // error of this file, which is skipped.
                                         if (dataset.MissingTags.Length > 0)
                                             try_catch = MessageBox.Show(ex.Message + " Are you sure you want to anonymize this file?\n\nMissing Tags: [" + string.Join(", ", dataset.MissingTags) + "]\nFile Path:" + file.FilePath, "DICOM Exception", MessageBoxButtons.YesNo) == DialogResult.Yes;
                                     }
-                                    catch (Exception)
+                                    catch (Exception ex)
                                     {
+                                        Logging.Log(ex, false);
+                                        MessageBox.Show(ex.Message, "Anonymization Error");
+                                        patientErrorCounter++;
+                                        try_catch = false;
                                     }
 
                                     if (try_catch)
@@ -471,8 +475,8 @@ namespace EvviBex.Classes.Background_Workers
                                     }
                                 }
                                 // Checked series skip the series-level cancellation check below,
-                                // since the image loop already handled it.
-                                continue;
+                                // unless the image loop stopped for a cancellation.
+                                if (!CancellationPending) continue;
                             }
                         }
 
@@ -532,7 +536,9 @@ namespace EvviBex.Classes.Background_Workers
 
         private string StudyFolderName(int lastStudyNumber, Study study)
         {
-            if (study.Description == null || study.Description == "")
+            // Studies of one patient that share a description are numbered, so each keeps its own
+            // folder.
+            if (study.Description == null || study.Description == "" || study.Patient.Studies.Values.Count(other => other.Description == study.Description) > 1)
             {
                 return string.Format("Study {0:D4}", lastStudyNumber);
             }

@@ -133,15 +133,18 @@ namespace EvviBex.Classes.Custom_Controls
                         try
                         {
                             Series.LoadThumbnails();
-                            Invalidate();
                         }
                         catch (BadImageFormatException ex)
                         {
                             Logging.Log(ex, false);
                         }
-                        // Clearing the flag lets the next paint draw the image. If the thumbnail
-                        // is still null, that paint starts another load.
-                        UseWaitCursor = false;
+                        finally
+                        {
+                            // The flag is cleared on the UI thread, after any failure too, and only
+                            // then is a repaint asked for, so that paint draws the image. If the
+                            // thumbnail is still null, the next paint starts another load.
+                            BeginInvoke(new Action(() => { UseWaitCursor = false; if (_image != null) Invalidate(); }));
+                        }
                     });
                     
                 }

@@ -199,7 +199,11 @@ namespace EvviBex.Classes.Custom_Controls
                 Series.LoadImages(OnFrameLoaded, OnLoadCompleted);
             }
             else
+            {
+                // No series clears the viewer, which then shows its empty-viewer hint.
+                Series = null;
                 UseWaitCursor = false;
+            }
         }
         private void OnLoadCompleted(System.ComponentModel.RunWorkerCompletedEventArgs e, int skipped)
         {
@@ -389,7 +393,7 @@ namespace EvviBex.Classes.Custom_Controls
                 pe.Graphics.DrawString(text, font, Brushes.White, new Rectangle(0, 0, Width, Height), stringFormat);
             }
 
-
+            font.Dispose();
             base.OnPaint(pe);
         }
 
@@ -581,6 +585,7 @@ namespace EvviBex.Classes.Custom_Controls
                                 using (SolidBrush brush = new SolidBrush(Color.FromArgb(color, color, color)))
                                     g.FillRectangle(brush, new Rectangle(erase.area.X, erase.area.Y, erase.area.Width, erase.area.Height));
                             }
+                    g.Dispose();
 
                     SaveFileDialog saveFileDialog = new SaveFileDialog();
                     saveFileDialog.FileName = Series.Study.Patient.Name + " " + Series.Study.Patient.ID + " - " + Series.Modality + " Slice " + CurrentFrame.SliceIndex.ToString("00") + " JPEG Export";
@@ -613,6 +618,7 @@ namespace EvviBex.Classes.Custom_Controls
                         }
                         else MessageBox.Show("Please enter a valid file location.");
                     }
+                    image.Dispose();
                 }
             }
         }
@@ -639,24 +645,6 @@ namespace EvviBex.Classes.Custom_Controls
                 CurrentFrame.Source.undoStack.Last().Undo();
         }
 
-        public new void Dispose()
-        {
-            if (CachedFrames != null)
-            {
-                foreach (CachedFrameData frame in CachedFrames)
-                    frame.Dispose();
-                CachedFrames = null;
-            }
-
-            if (Series != null)
-            {
-                Series.OnScrollIndex -= SetCurrentFrame;
-                Series.OnUpdateViewers -= Refresh;
-                Series.FrameLoaded -= OnFrameLoaded;
-                Series.LoadCompleted -= OnLoadCompleted;
-            }
-            base.Dispose();
-        }
         public double GetOffset(DicomPictureBox other)
         {
             // This is the difference in slice location, other minus this, between the current
@@ -664,8 +652,26 @@ namespace EvviBex.Classes.Custom_Controls
             return other.CachedFrames[other.CurrentFrameIndex].Source.SliceLocation - CachedFrames[CurrentFrameIndex].Source.SliceLocation;
         }
 
+        /// <summary>
+        /// However the control is disposed, the cached frames are freed and the series handlers
+        /// detached.
+        /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing && CachedFrames != null)
+            {
+                foreach (CachedFrameData frame in CachedFrames)
+                    frame.Dispose();
+                CachedFrames = null;
+            }
+
+            if (disposing && Series != null)
+            {
+                Series.OnScrollIndex -= SetCurrentFrame;
+                Series.OnUpdateViewers -= Refresh;
+                Series.FrameLoaded -= OnFrameLoaded;
+                Series.LoadCompleted -= OnLoadCompleted;
+            }
             if (disposing && components != null)
                 components.Dispose();
             base.Dispose(disposing);

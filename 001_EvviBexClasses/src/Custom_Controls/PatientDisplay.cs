@@ -113,7 +113,9 @@ namespace EvviBex.Classes.Custom_Controls
 
         internal void ShowThumbnails(List<Patient> patients)
         {
-            SelectedPatientThumbnails_FlowLayoutPanel.Controls.Clear();
+            // Disposing a thumbnail also takes it out of the panel.
+            while (SelectedPatientThumbnails_FlowLayoutPanel.Controls.Count > 0)
+                SelectedPatientThumbnails_FlowLayoutPanel.Controls[0].Dispose();
 
             // Thumbnail double-clicks and the "Open Images" menu open viewers on this list.
             displayedPatients = patients;
@@ -177,7 +179,8 @@ namespace EvviBex.Classes.Custom_Controls
                 FilesFound_Label.Text = "Progress: 0/0";
 
                 SelectedPatientThumbnails_FlowLayoutPanel.Visible = false;
-                SelectedPatientThumbnails_FlowLayoutPanel.Controls.Clear();
+                while (SelectedPatientThumbnails_FlowLayoutPanel.Controls.Count > 0)
+                    SelectedPatientThumbnails_FlowLayoutPanel.Controls[0].Dispose();
 
                 ProgressBar.Value = 0;
                 ProgressBar.Visible = true;

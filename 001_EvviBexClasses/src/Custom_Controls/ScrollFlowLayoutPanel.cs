@@ -109,7 +109,7 @@ namespace EvviBex.Classes.Custom_Controls
                 // scroll bar thickness.
                 Rectangle r = new Rectangle(0, this.Height - SystemInformation.HorizontalScrollBarHeight, this.Width, SystemInformation.HorizontalScrollBarHeight);
                 Size buttonSize = new Size(SystemInformation.HorizontalScrollBarArrowWidth, r.Height);
-                Rectangle f = new Rectangle(r.X, r.Y, r.Width - (r.Width * 2), r.Height);
+                Rectangle f = new Rectangle(r.X + buttonSize.Width, r.Y, r.Width - (buttonSize.Width * 2), r.Height);
                 ScrollBarRenderer.DrawRightHorizontalTrack(e.Graphics, r, System.Windows.Forms.VisualStyles.ScrollBarState.Disabled);
                 ScrollBarRenderer.DrawHorizontalThumb(e.Graphics, f, System.Windows.Forms.VisualStyles.ScrollBarState.Disabled);
                 ScrollBarRenderer.DrawHorizontalThumbGrip(e.Graphics, f, System.Windows.Forms.VisualStyles.ScrollBarState.Disabled);
@@ -120,7 +120,7 @@ namespace EvviBex.Classes.Custom_Controls
             {
                 Rectangle r = new Rectangle(this.Width - SystemInformation.VerticalScrollBarWidth, 0, SystemInformation.VerticalScrollBarWidth, this.Height);
                 Size buttonSize = new Size(r.Width, SystemInformation.VerticalScrollBarArrowHeight);
-                Rectangle f = new Rectangle(r.X, r.Y, r.Width, r.Height - (r.Height * 2));
+                Rectangle f = new Rectangle(r.X, r.Y + buttonSize.Height, r.Width, r.Height - (buttonSize.Height * 2));
                 ScrollBarRenderer.DrawLowerVerticalTrack(e.Graphics, r, System.Windows.Forms.VisualStyles.ScrollBarState.Disabled);
                 ScrollBarRenderer.DrawVerticalThumb(e.Graphics, f, System.Windows.Forms.VisualStyles.ScrollBarState.Disabled);
                 ScrollBarRenderer.DrawVerticalThumbGrip(e.Graphics, f, System.Windows.Forms.VisualStyles.ScrollBarState.Disabled);

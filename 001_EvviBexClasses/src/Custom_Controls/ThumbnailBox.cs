@@ -109,14 +109,17 @@ namespace EvviBex.Classes.Custom_Controls
                         try
                         {
                             Series.LoadThumbnails();
-                            Invalidate();
                         }
                         catch (BadImageFormatException ex)
                         {
                             Logging.Log(ex, false);
                         }
-                        // Once reset, the next paint draws the thumbnail or retries the load.
-                        UseWaitCursor = false;
+                        finally
+                        {
+                            // Reset on the UI thread, after any failure too, before the repaint;
+                            // the next paint draws the thumbnail or retries the load.
+                            BeginInvoke(new Action(() => { UseWaitCursor = false; if (_image != null) Invalidate(); }));
+                        }
                     });
                 }
                 else

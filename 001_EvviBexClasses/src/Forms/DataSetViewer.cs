@@ -42,7 +42,11 @@ namespace EvviBex.Classes.Forms
                 foreach (System.Collections.DictionaryEntry kvp in ex.Data) msg += string.Format("\n{0}: {1}", kvp.Key, kvp.Value);
                 MessageBox.Show(msg, "DICOM Exception");
             }
-            catch(Exception) { }
+            catch(Exception ex)
+            {
+                Logging.Log(ex, false);
+                MessageBox.Show(ex.Message, "Error");
+            }
             // If parsing failed before any tag was read, set stays null and the grid stays empty.
             if (set != null)
                 foreach(var element in set.Values) AddDataElement(element, 0);

@@ -47,6 +47,7 @@ namespace EvviBex.Classes.Forms
             selectAllMenuItem.Click += new EventHandler(SelectAll_Action);
             copy_ContextMenu.MenuItems.Add(selectAllMenuItem);
 
+            Information_RichTextBox.ContextMenu?.Dispose();
             Information_RichTextBox.ContextMenu = copy_ContextMenu;
         }
 

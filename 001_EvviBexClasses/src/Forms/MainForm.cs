@@ -176,7 +176,8 @@ namespace EvviBex.Classes.Forms
 			this.driveWatcher.Enabled = false;
 			anonymizationArguments.saveFields.originalRoot = root;
 
-			cancellationTokenSource = new CancellationTokenSource();
+			// The scan keeps its own token source, so a later scan's is never released by this one.
+			CancellationTokenSource tokenSource = cancellationTokenSource = new CancellationTokenSource();
 
 			Task.Run(() =>
 			{
@@ -186,7 +187,7 @@ namespace EvviBex.Classes.Forms
 				{
 						// Runs on a pool thread, and the two callbacks are invoked from
 						// Parallel.For worker threads.
-						Read(out MainForm.patients, root, cancellationTokenSource, PatientDisplay.AddPatientToTable, PatientDisplay.OnScanProgress);
+						Read(out MainForm.patients, root, tokenSource, PatientDisplay.AddPatientToTable, PatientDisplay.OnScanProgress);
 				}
 				catch (AggregateException e)
 				{
@@ -225,15 +226,15 @@ namespace EvviBex.Classes.Forms
 				// Runs after success, failure or cancellation, so the scan display is always
 				// finished and the token source released.
 				PatientDisplay.FinishedScan();
-				cancellationTokenSource?.Dispose();
-				cancellationTokenSource = null;
-			}
-				// Completes a close that OnFormClosing postponed.
+				Interlocked.CompareExchange(ref cancellationTokenSource, null, tokenSource);
+				tokenSource.Dispose();
+				// Completes a close that OnFormClosing postponed, on the UI thread.
 				if (closePending)
 				{
 					closePending = false;
-					Close();
+					Invoke((MethodInvoker)Close);
 				}
+			}
 			});
 		}
 		/// <summary>
@@ -708,7 +709,7 @@ namespace EvviBex.Classes.Forms
 									MessageBoxButtons.YesNo) == DialogResult.Yes)
 						{
 							Process.Start(Settings.Default.Website + Urls.AnonymizerDownload);
-							this.Close();
+							this.Invoke((MethodInvoker)this.Close);
 						}
 					}
 					else if (notifyIsCurrent)

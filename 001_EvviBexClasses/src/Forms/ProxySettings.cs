@@ -63,6 +63,8 @@ namespace EvviBex.Classes.Forms
         private void ProxySettings_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e)
         {
             Process.Start("https://helpdeskgeek.com/networking/internet-connection-problem-proxy-settings/");
+            // Handled here, so the form does not also enter context-help mode.
+            e.Cancel = true;
         }
 
         protected override void Dispose(bool disposing)

@@ -472,6 +472,7 @@ public class EnterPatientData : UserControl
                                       MainForm.anonymizationArguments.removeInstitutionTags,
                                       MainForm.anonymizationArguments.removePrivateTags);
             moreOptions.ShowDialog();
+            moreOptions.Dispose();
         }
 
         /// <summary>
@@ -541,10 +542,10 @@ public class EnterPatientData : UserControl
                     StartingSequence_TextBox.Text = "0";
                 }
                 
-                // Text that is not a whole number, or is too large for an int (e.g.
+                // Text that is not a whole number, is negative, or is too large for an int (e.g.
                 // "99999999999"), is marked invalid.
                 if (int.TryParse(StartingSequence_TextBox.Text,
-                                 out staringRepeatNumber))
+                                 out staringRepeatNumber) && staringRepeatNumber >= 0)
                 {
                     MainForm.anonymizationArguments.startSequence = staringRepeatNumber;
                 }

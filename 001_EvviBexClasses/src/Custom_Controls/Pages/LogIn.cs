@@ -71,9 +71,10 @@ namespace EvviBex.Classes.Custom_Controls.Pages
             if (!ServerStudiesReceived || ActiveStudies.Count == 0) {
                 switch (MessageBox.Show("No active studies were found on startup.\n\nWould you like to try again?.", "No Active Studies Found", MessageBoxButtons.YesNoCancel)) {
                     case DialogResult.Yes:
-                        string json = GetActiveStudies();
-                        RequestServerActiveStudies(json);
                         UseWaitCursor = true;
+                        string json = GetActiveStudies();
+                        UseWaitCursor = false;
+                        RequestServerActiveStudies(json);
                         return;
                     case DialogResult.No:
                         ShowSendReasonPage();
