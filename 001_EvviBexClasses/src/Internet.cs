@@ -201,9 +201,10 @@ namespace EvviBex.Classes
                         "Content-Type: application/octet-stream\r\n" +
                         "Content-Transfer-Encoding: binary\r\n\r\n";
 
-            // The file bytes go between the ASCII header and the closing boundary untouched, so
-            // binary image data is not re-encoded.
-            var preFile = Encoding.ASCII.GetBytes(data);
+            // The file bytes go between the header and the closing boundary untouched, so binary
+            // image data is not re-encoded. The header is UTF-8, as the login's, so non-ASCII
+            // credentials arrive intact.
+            var preFile = Encoding.UTF8.GetBytes(data);
             var postFile = Encoding.ASCII.GetBytes("\r\n" +
                                                     "--AaB03x--\r\n");
 
