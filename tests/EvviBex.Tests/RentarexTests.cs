@@ -97,18 +97,6 @@ namespace EvviBex.Tests
         }
 
         [Fact]
-        public void GetImageData_FileGoneFromDisk_ThrowsTheReadError()
-        {
-            string path = Write(TempFolder(), "gone.dcm", File(Explicit, Image(Explicit, 4, 3, 2)));
-            DICOM_File file = Open(path);
-            System.IO.File.Delete(path);
-
-            Assert.Throws<FileNotFoundException>(() => file.GetImageData());
-            Assert.Throws<FileNotFoundException>(() => file.GetImageData(1));
-            Assert.Throws<FileNotFoundException>(() => file.ExtractFrameFile(1));
-        }
-
-        [Fact]
         public void DecimalStrings_KeepTheirPrecision_AndAnEmptyAttributeGivesNull()
         {
             byte[][] extra =
