@@ -134,12 +134,13 @@ namespace EvviBex.Tests
             };
         }
 
-        internal static Anonymizer Run(Anonymizer.Arguments arguments)
+        internal static Anonymizer Run(Anonymizer.Arguments arguments, bool cancel = false)
         {
             var anonymizer = new Anonymizer();
             var done = false;
             anonymizer.RunWorkerCompleted += (s, e) => done = true;
             anonymizer.RunWorkerAsync(arguments);
+            if (cancel) anonymizer.CancelAsync();
             ViewerTests.WaitFor(() => done);
             return anonymizer;
         }
@@ -215,13 +216,8 @@ namespace EvviBex.Tests
         {
             string root = MakeScanFolder(), output = TempFolder();
             var arguments = SaveArguments(Scan(root).OrderBy(p => p.ID).ToArray(), root, output, Anonymizer.Arguments.FolderStructure.Original);
-            var anonymizer = new Anonymizer();
-            var done = false;
-            anonymizer.RunWorkerCompleted += (s, e) => done = true;
 
-            anonymizer.RunWorkerAsync(arguments);
-            anonymizer.CancelAsync();
-            ViewerTests.WaitFor(() => done);
+            Anonymizer anonymizer = Run(arguments, cancel: true);
 
             // P1's study holds two checked series; only the first one's first image is saved.
             Assert.Equal(1, anonymizer.imagesProcessed);
