@@ -446,7 +446,7 @@ namespace RENTAREX
                     {
                         // The action returns whether the element survives; false removes it from
                         // the output.
-                        keep = changes[element.Tag].Annonymize(element);
+                        keep = changes[element.Tag].Anonymize(element);
                     }
                     else if (element.GetType() == typeof(SequenceDataElement))
                     {

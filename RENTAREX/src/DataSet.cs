@@ -145,7 +145,7 @@ namespace RENTAREX
             return false;
         }
 
-        public void Annonymize(Dictionary<Tag.Identifier, IAction> changeTag)
+        public void Anonymize(Dictionary<Tag.Identifier, IAction> changeTag)
         {
             // Elements are cleared and re-added so each one passes through Add again, which resets
             // its owner and reapplies the transfer syntax.
@@ -157,7 +157,7 @@ namespace RENTAREX
                 // A tag with its own rule is handled only by that rule. Rule-less sequences
                 // recurse into their items. A false result drops the element.
                 if (changeTag.ContainsKey(de.Tag))
-                    isAllowed = changeTag[de.Tag].Annonymize(de);
+                    isAllowed = changeTag[de.Tag].Anonymize(de);
                 else if (de.VR == (ushort)VR.SQ)
                     (de as SequenceDataElement).Anonymize(changeTag);
                 if (isAllowed)

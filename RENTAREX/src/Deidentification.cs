@@ -46,7 +46,7 @@ namespace RENTAREX
             /// Returning true keeps the element; Encountered records that the tag was present so it
             /// need not be created.
             /// </summary>
-            public bool Annonymize(DataElement element)
+            public bool Anonymize(DataElement element)
             {
                 element.Value = value;
                 _encountered = true;
@@ -87,7 +87,7 @@ namespace RENTAREX
                 this._required = required;
             }
 
-            public bool Annonymize(DataElement element)
+            public bool Anonymize(DataElement element)
             {
                 element.Value = value;
                 _encountered = true;
@@ -109,7 +109,7 @@ namespace RENTAREX
         /// </summary>
         public class X : IAction
         { // deletes tag
-            public bool Annonymize(DataElement element)
+            public bool Anonymize(DataElement element)
             {
                 return false;
             }
@@ -120,7 +120,7 @@ namespace RENTAREX
         /// </summary>
         public interface IAction // Main interface for all deidentification actions
         {
-            bool Annonymize(DataElement element);
+            bool Anonymize(DataElement element);
         }
     }
 }

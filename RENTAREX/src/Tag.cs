@@ -47,7 +47,6 @@ namespace RENTAREX {
 							// Packs two ASCII characters little-endian, first character in the low
 							// byte: "OB" gives 0x424F.
 							ValidVRs[i] = (ushort)((byte)validVRs[j + 1] << 8 | (byte)validVRs[j + 0]);
-							ValidVRs[i] = (ushort)((byte)validVRs[j + 1] << 8 | (byte)validVRs[j + 0]);
 						}
 					} else {
 						throw new Exception("validVRs must have an even length.");

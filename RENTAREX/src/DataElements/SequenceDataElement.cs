@@ -109,7 +109,7 @@ namespace RENTAREX.DataElements
         public void Anonymize(Dictionary<Tag.Identifier, IAction> changeTag)
         {
             foreach(var sequence in Sequences)
-                sequence.Annonymize(changeTag);
+                sequence.Anonymize(changeTag);
         }
 
         /// <summary>
