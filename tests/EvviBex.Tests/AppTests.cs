@@ -134,13 +134,24 @@ namespace EvviBex.Tests
             };
         }
 
+        /// <summary>
+        /// Asks to cancel as its run starts, so the cancel is pending whatever the scheduling.
+        /// </summary>
+        class CancelledAnonymizer : Anonymizer
+        {
+            protected override void OnDoWork(System.ComponentModel.DoWorkEventArgs e)
+            {
+                CancelAsync();
+                base.OnDoWork(e);
+            }
+        }
+
         internal static Anonymizer Run(Anonymizer.Arguments arguments, bool cancel = false)
         {
-            var anonymizer = new Anonymizer();
+            var anonymizer = cancel ? new CancelledAnonymizer() : new Anonymizer();
             var done = false;
             anonymizer.RunWorkerCompleted += (s, e) => done = true;
             anonymizer.RunWorkerAsync(arguments);
-            if (cancel) anonymizer.CancelAsync();
             ViewerTests.WaitFor(() => done);
             return anonymizer;
         }
