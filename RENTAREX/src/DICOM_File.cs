@@ -180,7 +180,7 @@ namespace RENTAREX
             // kept as the preamble include that magic, so the returned buffer starts at the first
             // data element. The length check of 136 guarantees the magic read and at least one
             // group/element pair after it.
-            if (buffer.Length >= 136 && BitConverter.ToUInt32(buffer, 128) == 1296255300u)
+            if (buffer.Length >= 136 && BitConverter.ToUInt32(buffer, 128) == (uint)Tag.Identifier.DICM)
             {
                 byte[] preamble = new byte[132];
                 Buffer.BlockCopy(buffer, 0, preamble, 0, preamble.Length);
@@ -226,7 +226,7 @@ namespace RENTAREX
             {
                 // Same layout test as OpenDicomFile; keep the two in step, since a change to one
                 // without the other makes files open through one path and fail through the other.
-                if (buffer.Length >= 136 && BitConverter.ToUInt32(buffer, 128) == 1296255300u)
+                if (buffer.Length >= 136 && BitConverter.ToUInt32(buffer, 128) == (uint)Tag.Identifier.DICM)
                 {
                     preamble = new byte[132];
                     Buffer.BlockCopy(buffer, 0, preamble, 0, preamble.Length);
@@ -248,7 +248,7 @@ namespace RENTAREX
                     // Parsing always starts with the implicit little-endian transfer syntax; the
                     // data set is expected to switch when it reads the file's own transfer syntax
                     // element.
-                    dataSet = new DataSet("1.2.840.10008.1.2");
+                    dataSet = new DataSet(TransferSyntax.ImplicitVR_LittleEndian);
                     dataSet.Parse(buffer);
                 }
             }
@@ -434,7 +434,7 @@ namespace RENTAREX
                             DataElement TransferSyntaxElement = original_dataSet[Tag.Identifier.TransferSyntaxUID];
                             int oldLength = TransferSyntaxElement.ValueLength;
                             dataLength -= TransferSyntaxElement.ValueLength;
-                            (TransferSyntaxElement as ValueDataElement).Value = Encoding.ASCII.GetBytes("1.2.840.10008.1.2.1");
+                            (TransferSyntaxElement as ValueDataElement).Value = Encoding.ASCII.GetBytes(TransferSyntax.ExplicitVR_LittleEndian);
                             dataLength += TransferSyntaxElement.ValueLength;
                             if (original_dataSet.TryGetValue(Tag.Identifier.FileMetaInformationGroupLength, out DataElement groupLength))
                             {
@@ -770,7 +770,7 @@ namespace RENTAREX
                 dataLength += preamble.Length;
             }
 
-            var new_dataSet = new DataSet("1.2.840.10008.1.2");
+            var new_dataSet = new DataSet(TransferSyntax.ImplicitVR_LittleEndian);
             foreach (DataElement element in dataSet.Values)
             {
                 DataElement writeElement = null;
@@ -783,7 +783,7 @@ namespace RENTAREX
                         // adjusted for the new value length.
                         DataElement TransferSyntaxElement = dataSet[Tag.Identifier.TransferSyntaxUID];
                         dataLength -= TransferSyntaxElement.ValueLength;
-                        (TransferSyntaxElement as ValueDataElement).Value = Encoding.ASCII.GetBytes("1.2.840.10008.1.2.1");
+                        (TransferSyntaxElement as ValueDataElement).Value = Encoding.ASCII.GetBytes(TransferSyntax.ExplicitVR_LittleEndian);
                         dataLength += TransferSyntaxElement.ValueLength;
                     }
                     writeElement = element is PixelDataElement ? new PixelDataElement(element.Tag, (element as PixelDataElement).Frames[frame_index], new_dataSet, element.VR) : element;

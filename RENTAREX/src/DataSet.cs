@@ -10,18 +10,18 @@ namespace RENTAREX
 {
     public class DataSet : Dictionary<Tag.Identifier, DataElement>
     {
-        public virtual string TransferSyntax { get; protected set; } = "1.2.840.10008.1.2";
+        public virtual string TransferSyntax { get; protected set; } = RENTAREX.TransferSyntax.ImplicitVR_LittleEndian;
         /// <summary>
         /// This is a prefix test, so any syntax that starts with "1.2.840.10008.1.2.2" counts as
         /// big endian.
         /// </summary>
-        public virtual bool BigEndian { get { return TransferSyntax.IndexOf("1.2.840.10008.1.2.2") == 0; } }
+        public virtual bool BigEndian { get { return TransferSyntax.IndexOf(RENTAREX.TransferSyntax.ExplicitVR_BigEndian) == 0; } }
         /// <summary>
         /// True only for a syntax that is exactly "1.2.840.10008.1.2" plus at most one padding
         /// character (17 or 18 characters). "1.2.840.10008.1.2.1" has 19 characters, so it counts
         /// as explicit VR.
         /// </summary>
-        public virtual bool ImplicitVR { get { return TransferSyntax.IndexOf("1.2.840.10008.1.2") == 0 && TransferSyntax.Length <= 18; } }
+        public virtual bool ImplicitVR { get { return TransferSyntax.IndexOf(RENTAREX.TransferSyntax.ImplicitVR_LittleEndian) == 0 && TransferSyntax.Length <= 18; } }
         public int DataElementLength
         {
             get
@@ -79,7 +79,7 @@ namespace RENTAREX
                 return missing.ToArray();
             } }
 
-        public DataSet(string transferSyntax = "1.2.840.10008.1.2")
+        public DataSet(string transferSyntax = RENTAREX.TransferSyntax.ImplicitVR_LittleEndian)
         {
             this.TransferSyntax = transferSyntax;
         }

@@ -84,7 +84,7 @@ namespace RENTAREX
 
             //Only parse the series attributes when the media storage class is known and is not a DICOM SR (Structured Report).
             if (dataSet.ContainsKey(Tag.Identifier.MediaStorageSOPClassUID) &&
-                (dataSet[Tag.Identifier.MediaStorageSOPClassUID] as ValueDataElement).GetString() != "1.2.840.10008.1.3.10")
+                (dataSet[Tag.Identifier.MediaStorageSOPClassUID] as ValueDataElement).GetString() != ServiceObjectPair.MediaStorageDirectoryStorage)
             {
                 if (dataSet.ContainsKey(Tag.Identifier.SeriesDate))
                     Date = (dataSet[Tag.Identifier.SeriesDate] as ValueDataElement)?.GetString();

@@ -75,7 +75,7 @@ namespace RENTAREX
         {
             // The function is set first, since the width setter clamps by it.
             this.lookupTableFunction = lookupTableFunction;
-            this.width = width == -1 ? (float)Math.Pow(2, bitsStored) : width;
+            this.width = width == -1 ? Math.Pow(2, bitsStored) : width;
             this.center = center == -1 ? this.width / 2 : center;
 
             this.rescaleSlope = rescaleSlope;

@@ -22,7 +22,7 @@ namespace RENTAREX.DataElements
         protected bool _undefinedLength = false;
         protected byte[] _value;
 
-        public bool BigEndian { get { return dataSet.BigEndian && TagGroup != 0x0002 && !VR.Equals(0x4E55); } }
+        public bool BigEndian { get { return dataSet.BigEndian && TagGroup != 0x0002 && !VR.Equals((ushort)RENTAREX.VR.UN); } }
         public bool ImplicitVR { get { return dataSet.ImplicitVR && !(TagGroup == 0x0002); } } //Group 2 is always Explicit.
 
         public Tag.Identifier Tag { get; protected set; }
@@ -86,11 +86,11 @@ namespace RENTAREX.DataElements
                 {
                     if (BigEndian && _bigEndian)
                     {
-                        if (VR.Equals(0x5441) || VR.Equals(0x5355) || VR.Equals(0x5353) || VR.Equals(0x574F))//16 bit
+                        if (VR.Equals((ushort)RENTAREX.VR.AT) || VR.Equals((ushort)RENTAREX.VR.US) || VR.Equals((ushort)RENTAREX.VR.SS) || VR.Equals((ushort)RENTAREX.VR.OW))//16 bit
                         {
                             _value = _value.EndianReverse(2);
                         }
-                        else if (VR.Equals(0x464F) || VR.Equals(0x4C55) || VR.Equals(0x4C53) || VR.Equals(0x4C46))//32 bit
+                        else if (VR.Equals((ushort)RENTAREX.VR.OF) || VR.Equals((ushort)RENTAREX.VR.UL) || VR.Equals((ushort)RENTAREX.VR.SL) || VR.Equals((ushort)RENTAREX.VR.FL))//32 bit
                         {
                             _value = _value.EndianReverse(4);
                         }
@@ -119,11 +119,11 @@ namespace RENTAREX.DataElements
             {
                 if (BigEndian && !_bigEndian)
                 {
-                    if (VR.Equals(0x5441) || VR.Equals(0x5355) || VR.Equals(0x5353) || VR.Equals(0x574F))
+                    if (VR.Equals((ushort)RENTAREX.VR.AT) || VR.Equals((ushort)RENTAREX.VR.US) || VR.Equals((ushort)RENTAREX.VR.SS) || VR.Equals((ushort)RENTAREX.VR.OW))
                     {
                         return _value.EndianReverse(2);
                     }
-                    else if (VR.Equals(0x464F) || VR.Equals(0x4C55) || VR.Equals(0x4C53) || VR.Equals(0x4C46))
+                    else if (VR.Equals((ushort)RENTAREX.VR.OF) || VR.Equals((ushort)RENTAREX.VR.UL) || VR.Equals((ushort)RENTAREX.VR.SL) || VR.Equals((ushort)RENTAREX.VR.FL))
                     {
                         return _value.EndianReverse(4);
                     }
@@ -142,12 +142,12 @@ namespace RENTAREX.DataElements
                 {
                     size += 2;
                     //check for tags containing reserved 2 byte section
-                    if (VR.Equals(0x5153) || VR.Equals(0x4E55) || VR.Equals(0x424F) || VR.Equals(0x574F) || VR.Equals(0x464F) || VR.Equals(0x5455))
+                    if (VR.Equals((ushort)RENTAREX.VR.SQ) || VR.Equals((ushort)RENTAREX.VR.UN) || VR.Equals((ushort)RENTAREX.VR.OB) || VR.Equals((ushort)RENTAREX.VR.OW) || VR.Equals((ushort)RENTAREX.VR.OF) || VR.Equals((ushort)RENTAREX.VR.UT))
                     {
                         size += 2;
                     }
                 }
-                if (ImplicitVR || VR.Equals(0x5153) || VR.Equals(0x4E55) || VR.Equals(0x424F) || VR.Equals(0x574F) || VR.Equals(0x464F) || VR.Equals(0x5455))
+                if (ImplicitVR || VR.Equals((ushort)RENTAREX.VR.SQ) || VR.Equals((ushort)RENTAREX.VR.UN) || VR.Equals((ushort)RENTAREX.VR.OB) || VR.Equals((ushort)RENTAREX.VR.OW) || VR.Equals((ushort)RENTAREX.VR.OF) || VR.Equals((ushort)RENTAREX.VR.UT))
                 {
                     size += 4;
                 }
@@ -180,13 +180,13 @@ namespace RENTAREX.DataElements
                 if (!ImplicitVR)
                 {
                     fileBytes.Add(BitConverter.GetBytes(VR));
-                    if (VR.Equals(0x5153) || VR.Equals(0x4E55) || VR.Equals(0x424F) || VR.Equals(0x574F) || VR.Equals(0x464F) || VR.Equals(0x5455))
+                    if (VR.Equals((ushort)RENTAREX.VR.SQ) || VR.Equals((ushort)RENTAREX.VR.UN) || VR.Equals((ushort)RENTAREX.VR.OB) || VR.Equals((ushort)RENTAREX.VR.OW) || VR.Equals((ushort)RENTAREX.VR.OF) || VR.Equals((ushort)RENTAREX.VR.UT))
                     {
                         //reserved
                         fileBytes.Add(new byte[2]);
                     }
                 }
-                if (ImplicitVR || VR.Equals(0x5153) || VR.Equals(0x4E55) || VR.Equals(0x424F) || VR.Equals(0x574F) || VR.Equals(0x464F) || VR.Equals(0x5455))
+                if (ImplicitVR || VR.Equals((ushort)RENTAREX.VR.SQ) || VR.Equals((ushort)RENTAREX.VR.UN) || VR.Equals((ushort)RENTAREX.VR.OB) || VR.Equals((ushort)RENTAREX.VR.OW) || VR.Equals((ushort)RENTAREX.VR.OF) || VR.Equals((ushort)RENTAREX.VR.UT))
                 {
                     if (_undefinedLength)
                     {
@@ -293,7 +293,7 @@ namespace RENTAREX.DataElements
             }
             else
             {
-                if (VR.Equals(0x5153) || VR.Equals(0x4E55) || VR.Equals(0x424F) || VR.Equals(0x574F) || VR.Equals(0x464F) || VR.Equals(0x5455))
+                if (VR.Equals((ushort)RENTAREX.VR.SQ) || VR.Equals((ushort)RENTAREX.VR.UN) || VR.Equals((ushort)RENTAREX.VR.OB) || VR.Equals((ushort)RENTAREX.VR.OW) || VR.Equals((ushort)RENTAREX.VR.OF) || VR.Equals((ushort)RENTAREX.VR.UT))
                 {
                     position += 2;
                     valueLength = BitConverter.ToUInt32(data, position);
@@ -314,7 +314,7 @@ namespace RENTAREX.DataElements
                 }
             }
             //check if an undefined value length
-            if (ImplicitVR || VR.Equals(0x5153) || VR.Equals(0x4E55) || VR.Equals(0x424F) || VR.Equals(0x574F))
+            if (ImplicitVR || VR.Equals((ushort)RENTAREX.VR.SQ) || VR.Equals((ushort)RENTAREX.VR.UN) || VR.Equals((ushort)RENTAREX.VR.OB) || VR.Equals((ushort)RENTAREX.VR.OW))
             {
                 if (valueLength == uint.MaxValue)
                 {
@@ -340,7 +340,7 @@ namespace RENTAREX.DataElements
                         }
                     };
                 }
-                else if (tag == 0x00107FE0)
+                else if (tag == (uint)RENTAREX.Tag.Identifier.PixelData)
                 {
                     return PixelDataElement.Create(data, ref position, dataSet);
                 }
@@ -369,7 +369,7 @@ namespace RENTAREX.DataElements
             }
             else
             {
-                isSequence = BitConverter.ToUInt16(data, position + 4) == 0x5153;
+                isSequence = BitConverter.ToUInt16(data, position + 4) == (ushort)RENTAREX.VR.SQ;
             }
             return isSequence;
         }
@@ -394,7 +394,7 @@ namespace RENTAREX.DataElements
                     else
                     {
                         ushort possibleSeqTag = BitConverter.ToUInt16(data, position - 4);
-                        if (possibleSeqTag == 0x5153)//SQ
+                        if (possibleSeqTag == (ushort)RENTAREX.VR.SQ)
                         {
                             nestedUndefineds++;
                         }

@@ -44,7 +44,7 @@ namespace RENTAREX.DataElements
                 {
                     // The item tag and its 4-byte length must both fit, hence the 8-byte check
                     // before either is read.
-                    case 0xE000FFFE: // Item
+                    case RENTAREX.Tag.Sequence.Delimiter: // Item
                         if((long)position + 8 > file.Length)
                             throw new Exception("Encountered an item header that extends past the end of the data while parsing a sequence.");
                         position += 4;
@@ -54,16 +54,16 @@ namespace RENTAREX.DataElements
                             length = length.EndianReverse();
                         position += 4;
                         UInt32
-                            itemEnd = length == 0xFFFFFFFF || (ulong)position + length > (ulong)file.Length ? (UInt32)file.Length : (UInt32)position + length;
-                        Sequences.Add(new Sequence(length == 0xFFFFFFFF, this));
+                            itemEnd = length == RENTAREX.Tag.Sequence.UndefinedLength || (ulong)position + length > (ulong)file.Length ? (UInt32)file.Length : (UInt32)position + length;
+                        Sequences.Add(new Sequence(length == RENTAREX.Tag.Sequence.UndefinedLength, this));
                         Sequence sequence = Sequences[Sequences.Count - 1];
                         // The position < file.Length guard stops an item whose delimiter is
                         // missing from reading past the end.
-                        while((length == 0xFFFFFFFF || position < itemEnd) && position < file.Length)
+                        while((length == RENTAREX.Tag.Sequence.UndefinedLength || position < itemEnd) && position < file.Length)
                         { // Sequences with a length of '0xFFFFFFFF' have a sentinal for their end
                             // The item delimiter has its own 4-byte length after the tag, so 8
                             // bytes are skipped.
-                            if(length == 0xFFFFFFFF && BitConverter.ToUInt32(file, position).InterpretTag(_bigEndian) == 0xE00DFFFE)
+                            if(length == RENTAREX.Tag.Sequence.UndefinedLength && BitConverter.ToUInt32(file, position).InterpretTag(_bigEndian) == RENTAREX.Tag.Sequence.ItemDelimiter)
                             {
                                 position += 8;
                                 break;
@@ -72,7 +72,7 @@ namespace RENTAREX.DataElements
                         }
                         break;
                     // The sequence delimiter ends the loop even when bytes remain before endPos.
-                    case 0xE0DDFFFE: // Sequence Delimiter Tag
+                    case RENTAREX.Tag.Sequence.EndOfSequence: // Sequence Delimiter Tag
                         sequenceDelimiter = true;
                         position += 8;
                         break;
@@ -139,14 +139,14 @@ namespace RENTAREX.DataElements
                     List<byte> data = new List<byte>();
                     // In big-endian data each 16-bit half of the tag is swapped, not the whole
                     // 32-bit word.
-                    data.Add(BitConverter.GetBytes(dataElement.BigEndian ? 0xE000FFFEu.EndianReverseWords() : 0xE000FFFEu));
+                    data.Add(BitConverter.GetBytes(dataElement.BigEndian ? RENTAREX.Tag.Sequence.Delimiter.EndianReverseWords() : RENTAREX.Tag.Sequence.Delimiter));
                     if(_undefinedLength)
-                        data.Add(BitConverter.GetBytes((uint)0xFFFFFFFF));
+                        data.Add(BitConverter.GetBytes(RENTAREX.Tag.Sequence.UndefinedLength));
                     else
                         data.Add(BitConverter.GetBytes(dataElement.BigEndian ? ((uint)DataElementLength).EndianReverse() : (uint)DataElementLength));
                     data.Add(base.RawDataElements);
                     if(_undefinedLength) {
-                        data.Add(BitConverter.GetBytes(dataElement.BigEndian ? 0xE00DFFFEu.EndianReverseWords() : 0xE00DFFFEu));
+                        data.Add(BitConverter.GetBytes(dataElement.BigEndian ? RENTAREX.Tag.Sequence.ItemDelimiter.EndianReverseWords() : RENTAREX.Tag.Sequence.ItemDelimiter));
                         data.Add(new byte[4]); // Length is zero bytes
                     }
                     return data.ToArray();
@@ -157,7 +157,7 @@ namespace RENTAREX.DataElements
             /// The transfer syntax passed to the base is overridden by the property above, which
             /// reads it from the parent.
             /// </summary>
-            public Sequence(bool undefinedLength, DataElement dataElement) : base("1.2.840.10008.1.2")
+            public Sequence(bool undefinedLength, DataElement dataElement) : base(RENTAREX.TransferSyntax.ImplicitVR_LittleEndian)
             {
                 this.dataElement = dataElement;
                 _undefinedLength = undefinedLength;

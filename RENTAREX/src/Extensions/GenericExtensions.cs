@@ -27,11 +27,11 @@ namespace RENTAREX.Extensions
             }
         }
 
-        public static void Add<T>(this List<T> List, T[] itemsToAdd)
+        public static void Add<T>(this List<T> list, T[] itemsToAdd)
         {
             for (int i = 0; i < itemsToAdd.Length; i++)
             {
-                List.Add(itemsToAdd[i]);
+                list.Add(itemsToAdd[i]);
             }
         }
     }
