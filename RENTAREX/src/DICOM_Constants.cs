@@ -9,7 +9,7 @@ namespace RENTAREX
         {
             public const uint UndefinedLength = uint.MaxValue;//0xFFFFFFFF
 
-            public const uint Delimiter = 0xE000FFFE;
+            public const uint Item = 0xE000FFFE;
             public const uint ItemDelimiter = 0xE00DFFFE;
             public const uint EndOfSequence = 0xE0DDFFFE;
         }

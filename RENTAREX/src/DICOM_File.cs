@@ -681,9 +681,9 @@ namespace RENTAREX
                     if (index <= rawPixelData.Length && rawPixelData.Length - index >= bytesPerFrame)
                     {
                         bitmaps[frame] = new ushort[(int)pixelsPerFrame];
-                        var temp = index;
+                        var offset = index;
 
-                        for (int pixel = 0; pixel < bitmaps[frame].Length; pixel++, temp += bytesPerPixel)
+                        for (int pixel = 0; pixel < bitmaps[frame].Length; pixel++, offset += bytesPerPixel)
                         {
                             switch (photometricInterpretation)
                             {
@@ -696,11 +696,11 @@ namespace RENTAREX
                                             case 8:
                                                 // 8-bit samples keep their value, in the units of
                                                 // the window.
-                                                bitmaps[frame][pixel] = rawPixelData[temp];
+                                                bitmaps[frame][pixel] = rawPixelData[offset];
                                                 break;
                                             case 16:
                                                 // 16-bit samples are read little-endian.
-                                                bitmaps[frame][pixel] = BitConverter.ToUInt16(new byte[] { rawPixelData[temp], rawPixelData[temp + 1] }, 0);
+                                                bitmaps[frame][pixel] = BitConverter.ToUInt16(new byte[] { rawPixelData[offset], rawPixelData[offset + 1] }, 0);
                                                 break;
                                         }
 
@@ -715,7 +715,7 @@ namespace RENTAREX
                                                 var value = 0;
                                                 for (int i = 0; i < samplesPerPixel; i++)
                                                 {
-                                                    value += rawPixelData[temp + i];
+                                                    value += rawPixelData[offset + i];
                                                 }
                                                 // RGB is reduced to grey by averaging the three
                                                 // samples. Unsupported combinations leave the

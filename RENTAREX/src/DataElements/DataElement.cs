@@ -364,7 +364,7 @@ namespace RENTAREX.DataElements
                 if (valueLength == uint.MaxValue || valueLength > 0)
                 {
                     uint nextTag = BitConverter.ToUInt32(data, position + 8);
-                    isSequence = nextTag == RENTAREX.Tag.Sequence.Delimiter || nextTag == RENTAREX.Tag.Sequence.EndOfSequence;
+                    isSequence = nextTag == RENTAREX.Tag.Sequence.Item || nextTag == RENTAREX.Tag.Sequence.EndOfSequence;
                 }
             }
             else

@@ -44,7 +44,7 @@ namespace RENTAREX.DataElements
                 {
                     // The item tag and its 4-byte length must both fit, hence the 8-byte check
                     // before either is read.
-                    case RENTAREX.Tag.Sequence.Delimiter: // Item
+                    case RENTAREX.Tag.Sequence.Item:
                         if((long)position + 8 > file.Length)
                             throw new Exception("Encountered an item header that extends past the end of the data while parsing a sequence.");
                         position += 4;
@@ -139,7 +139,7 @@ namespace RENTAREX.DataElements
                     List<byte> data = new List<byte>();
                     // In big-endian data each 16-bit half of the tag is swapped, not the whole
                     // 32-bit word.
-                    data.Add(BitConverter.GetBytes(dataElement.BigEndian ? RENTAREX.Tag.Sequence.Delimiter.EndianReverseWords() : RENTAREX.Tag.Sequence.Delimiter));
+                    data.Add(BitConverter.GetBytes(dataElement.BigEndian ? RENTAREX.Tag.Sequence.Item.EndianReverseWords() : RENTAREX.Tag.Sequence.Item));
                     if(_undefinedLength)
                         data.Add(BitConverter.GetBytes(RENTAREX.Tag.Sequence.UndefinedLength));
                     else
