@@ -38,11 +38,11 @@ namespace RENTAREX.Extensions
             public unsafe void ApplyToSingleLine(int line)
             {
                 //always Bgra32 and stride % width == 0
-                int y = stride / width;
+                int bytesPerPixel = stride / width;
                 int rawPixelLine = line * width;
-                for (int i = line * stride, p = 0; p < width * y; p += y)
+                for (int i = line * stride, p = 0; p < width * bytesPerPixel; p += bytesPerPixel)
                 {
-                    byte calculated = (byte)window.Calculate(RawPixelData[rawPixelLine + p / y]);
+                    byte calculated = (byte)window.Calculate(RawPixelData[rawPixelLine + p / bytesPerPixel]);
                     PtrFirstBitmapPixel[i + p + 0] = calculated;
                     PtrFirstBitmapPixel[i + p + 1] = calculated;
                     PtrFirstBitmapPixel[i + p + 2] = calculated;
