@@ -270,7 +270,7 @@ namespace EvviBex.Classes.Background_Workers
                 int patSequenceValue = 0;
                 string newId = arguments.newId;
                 string name = arguments.newName;
-                string anonimizedBirthdate = patient.GetAnonymizedBirthdate(arguments.dateOfBirthAnonymizationType);
+                string anonymizedBirthdate = patient.GetAnonymizedBirthdate(arguments.dateOfBirthAnonymizationType);
 
                 // Sequence numbers are only added when there is more than one patient or the start
                 // value is above zero; a lone patient starting at 0 keeps the plain name and ID.
@@ -328,12 +328,12 @@ namespace EvviBex.Classes.Background_Workers
                                 int imgCounter = 0;
                                 foreach (var file in series.Files)
                                 {
-                                    bool try_catch = true;
-                                    byte[] buffer = null;
+                                    bool anonymizeFile = true;
+                                    byte[] preamble = null;
                                     DataSet dataset = null;
                                     try
                                     {
-                                        DICOM_File.Parse(file.FilePath, out dataset, out buffer); //Load the File into a DataSet
+                                        DICOM_File.Parse(file.FilePath, out dataset, out preamble); //Load the File into a DataSet
                                     }
                                     catch (DicomException ex)
                                     {
@@ -343,17 +343,17 @@ namespace EvviBex.Classes.Background_Workers
                                         // anonymized. Other parse exceptions are reported as an
                                         // error of this file, which is skipped.
                                         if (dataset.MissingTags.Length > 0)
-                                            try_catch = MessageBox.Show(ex.Message + " Are you sure you want to anonymize this file?\n\nMissing Tags: [" + string.Join(", ", dataset.MissingTags) + "]\nFile Path:" + file.FilePath, "DICOM Exception", MessageBoxButtons.YesNo) == DialogResult.Yes;
+                                            anonymizeFile = MessageBox.Show(ex.Message + " Are you sure you want to anonymize this file?\n\nMissing Tags: [" + string.Join(", ", dataset.MissingTags) + "]\nFile Path:" + file.FilePath, "DICOM Exception", MessageBoxButtons.YesNo) == DialogResult.Yes;
                                     }
                                     catch (Exception ex)
                                     {
                                         Logging.Log(ex, false);
                                         MessageBox.Show(ex.Message, "Anonymization Error");
                                         patientErrorCounter++;
-                                        try_catch = false;
+                                        anonymizeFile = false;
                                     }
 
-                                    if (try_catch)
+                                    if (anonymizeFile)
                                     {
                                         try
                                         {
@@ -361,11 +361,11 @@ namespace EvviBex.Classes.Background_Workers
                                             // original value.
                                             string anonId = arguments.originalId ? null : newId;
 
-                                            byte[] newFile = file.Anonymize(buffer,
+                                            byte[] newFile = file.Anonymize(preamble,
                                                 dataset,
                                                 arguments.originalName ? null : name + (arguments.appendTimePoint ? study.timepoint : ""),
                                                 anonId,
-                                                anonimizedBirthdate,
+                                                anonymizedBirthdate,
                                                 arguments.anonymizeImageDates,
                                                 arguments.removePatientDemographicTags,
                                                 arguments.removeInstitutionTags,

@@ -85,19 +85,19 @@ namespace EvviBex.Classes.Custom_Controls
             DoubleClickAction(Series);
         }
 
-        private void viewImageToolStripMenuItem_Click(object sender, EventArgs e)
+        private void viewSeries_ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // "View Series" does the same as a double click.
             OnDoubleClick(e);
         }
 
-        private void toggleToolStripMenuItem_Click(object sender, EventArgs e)
+        private void toggle_ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // Setting Checked raises CheckedChanged, which updates Series.IsChecked.
             Checked = !Checked;
         }
 
-        private void openFolderInFileExplorerToolStripMenuItem_Click(object sender, EventArgs e)
+        private void copySeries_ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             Series.Copy();
         }
@@ -204,17 +204,17 @@ namespace EvviBex.Classes.Custom_Controls
             toggle_ToolStripMenuItem.ShowShortcutKeys = false;
             toggle_ToolStripMenuItem.Size = new Size(132, 22);
             toggle_ToolStripMenuItem.Text = "Toggle";
-            toggle_ToolStripMenuItem.Click += toggleToolStripMenuItem_Click;
+            toggle_ToolStripMenuItem.Click += toggle_ToolStripMenuItem_Click;
 
             viewSeries_ToolStripMenuItem.Name = "viewSeries_ToolStripMenuItem";
             viewSeries_ToolStripMenuItem.Size = new Size(132, 22);
             viewSeries_ToolStripMenuItem.Text = "View Series";
-            viewSeries_ToolStripMenuItem.Click += viewImageToolStripMenuItem_Click;
+            viewSeries_ToolStripMenuItem.Click += viewSeries_ToolStripMenuItem_Click;
 
             copySeries_ToolStripMenuItem.Name = "copySeries_ToolStripMenuItem";
             copySeries_ToolStripMenuItem.Size = new Size(132, 22);
             copySeries_ToolStripMenuItem.Text = "Copy Files";
-            copySeries_ToolStripMenuItem.Click += openFolderInFileExplorerToolStripMenuItem_Click;
+            copySeries_ToolStripMenuItem.Click += copySeries_ToolStripMenuItem_Click;
 
             AutoScaleMode = AutoScaleMode.Inherit;
             BackColor = Color.Black;

@@ -86,29 +86,29 @@ namespace EvviBex.Classes.Custom_Controls
                 // clamping below reads it back.
                 _position = value;
 
-                int TripleWidth = Width / 3;
-                int DoubleTripleWidth = Width - TripleWidth;
+                int ThirdWidth = Width / 3;
+                int TwoThirdsWidth = Width - ThirdWidth;
 
                 // Clamp: the image may not leave the middle third of the control empty. If it sits
                 // inside the middle third on both sides it is centred, otherwise the edge that
                 // left the outer third is pulled back. Example: Width 300 gives thirds at 100 and
                 // 200.
-                if (Destination.Left > TripleWidth && Destination.Right < DoubleTripleWidth)
-                    _position.X = (TripleWidth + DoubleTripleWidth) / 2;
-                else if (Destination.Left > TripleWidth)
-                    _position.X = TripleWidth + Destination.Width / 2;
-                else if (Destination.Right < DoubleTripleWidth)
-                    _position.X = DoubleTripleWidth - Destination.Width / 2;
+                if (Destination.Left > ThirdWidth && Destination.Right < TwoThirdsWidth)
+                    _position.X = (ThirdWidth + TwoThirdsWidth) / 2;
+                else if (Destination.Left > ThirdWidth)
+                    _position.X = ThirdWidth + Destination.Width / 2;
+                else if (Destination.Right < TwoThirdsWidth)
+                    _position.X = TwoThirdsWidth - Destination.Width / 2;
 
-                int TripleHeight = Height / 3;
-                int DoubleTripleHeight = Height - TripleHeight;
+                int ThirdHeight = Height / 3;
+                int TwoThirdsHeight = Height - ThirdHeight;
 
-                if (Destination.Top > TripleHeight && Destination.Bottom < DoubleTripleHeight)
-                    _position.Y = (TripleHeight + DoubleTripleHeight) / 2;
-                else if (Destination.Top > TripleHeight)
-                    _position.Y = TripleHeight + Destination.Height / 2;
-                else if (Destination.Bottom < DoubleTripleHeight)
-                    _position.Y = DoubleTripleHeight - Destination.Height / 2;
+                if (Destination.Top > ThirdHeight && Destination.Bottom < TwoThirdsHeight)
+                    _position.Y = (ThirdHeight + TwoThirdsHeight) / 2;
+                else if (Destination.Top > ThirdHeight)
+                    _position.Y = ThirdHeight + Destination.Height / 2;
+                else if (Destination.Bottom < TwoThirdsHeight)
+                    _position.Y = TwoThirdsHeight - Destination.Height / 2;
             }
         }
         private PointF _zoomPosition;

@@ -106,7 +106,6 @@ namespace EvviBex.Classes.Custom_Controls
                                                                     patient.DateOfBirth});
                 patient.row = DataGridView.Rows[rowIndex];
                 patient.row.Tag = patient;
-                int test = DataGridView.FirstDisplayedScrollingRowIndex;
                 DataGridView.DisplayedRowCount(true);
             }
         }

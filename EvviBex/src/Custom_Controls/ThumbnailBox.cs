@@ -75,7 +75,7 @@ namespace EvviBex.Classes.Custom_Controls
             }
             base.OnMouseDown(e);
         }
-        private void openFolderInFileExplorerToolStripMenuItem_Click(object sender, EventArgs e)
+        private void copySeries_ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             Series.Copy();
         }
@@ -162,7 +162,7 @@ namespace EvviBex.Classes.Custom_Controls
             copySeries_ToolStripMenuItem.Name = "copySeries_ToolStripMenuItem";
             copySeries_ToolStripMenuItem.Size = new Size(128, 22);
             copySeries_ToolStripMenuItem.Text = "Copy Files";
-            copySeries_ToolStripMenuItem.Click += openFolderInFileExplorerToolStripMenuItem_Click;
+            copySeries_ToolStripMenuItem.Click += copySeries_ToolStripMenuItem_Click;
 
             ToolTip.ToolTipTitle = "Series Thumbnail";
 

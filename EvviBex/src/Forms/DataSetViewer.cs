@@ -30,9 +30,9 @@ namespace EvviBex.Classes.Forms
         private void DataSetViewer_Shown(object sender, EventArgs e)
         {
             DataSet set = null;
-            byte[] pixelData = null;
+            byte[] preamble = null;
             // A DicomException can leave set partly filled, and those tags are still listed below.
-            try { DICOM_File.Parse(_file.FilePath, out set, out pixelData); }
+            try { DICOM_File.Parse(_file.FilePath, out set, out preamble); }
             catch(RENTAREX.DicomException ex)
             {
                 Logging.Log(ex, false);

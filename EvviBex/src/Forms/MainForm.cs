@@ -266,13 +266,13 @@ namespace EvviBex.Classes.Forms
 
 				Parallel.For(0, filePaths.Length, (int file_index) =>
 				{
-					byte[] pixelbuffer;
+					byte[] preamble;
 
 					cancellationTokenSource.Token.ThrowIfCancellationRequested();
 					DataSet dataSet = null;
 					try
 					{
-						DICOM_File.Parse(filePaths[file_index], out dataSet, out pixelbuffer);
+						DICOM_File.Parse(filePaths[file_index], out dataSet, out preamble);
 					}
 					catch (DicomException e)
 					{
@@ -682,15 +682,15 @@ namespace EvviBex.Classes.Forms
 				else
 				{
 					bool update = false;
-					var thisVesrion = AssemblyVersion.Split('.');
+					var thisVersion = AssemblyVersion.Split('.');
 					for (int i = 0; i < currentVersion.Length; i++)
 					{
-						if (int.Parse(currentVersion[i]) < int.Parse(thisVesrion[i]))
+						if (int.Parse(currentVersion[i]) < int.Parse(thisVersion[i]))
 						{
 							update = false;
 							break;
 						}
-						else if (int.Parse(currentVersion[i]) > int.Parse(thisVesrion[i]))
+						else if (int.Parse(currentVersion[i]) > int.Parse(thisVersion[i]))
 						{
 							update = true;
 							break;
@@ -701,7 +701,7 @@ namespace EvviBex.Classes.Forms
 					{
 						Logging.Log($"Update Avaliable\n" +
 									$"Server Version: ({string.Join(".", currentVersion)})\n" +
-									$"Installed Version: ({string.Join(".", thisVesrion)})");
+									$"Installed Version: ({string.Join(".", thisVersion)})");
 
 						if (MessageBox.Show("A new version of the EVROLIA DICOM Anonymizer is avaliable." +
 									Environment.NewLine +

@@ -410,10 +410,10 @@ public class EnterPatientData : UserControl
 
                 if (serverPatients != null
                     && serverPatients.Length > 0
-                    && serverPatients[0].Patterns.TryGetValue("%repeat%", out string stemp))
+                    && serverPatients[0].Patterns.TryGetValue("%repeat%", out string repeat))
                 {
                     // A value that is missing or fails to parse leaves the starting number at 0.
-                    int.TryParse(stemp, out origStart);
+                    int.TryParse(repeat, out origStart);
                 }
 
                 StartingSequence_TextBox.Text = origStart.ToString();
@@ -421,13 +421,13 @@ public class EnterPatientData : UserControl
 
             MoreOptions_Button.Visible = activeStudy.AllowMoreOptions;
 
-            bool savePref = MainForm.anonymizationArguments.send;
-            bool uploadPref = MainForm.anonymizationArguments.save;
+            bool uploadPref = MainForm.anonymizationArguments.send;
+            bool savePref = MainForm.anonymizationArguments.save;
 
             // The label follows the send and save flags. At least one must be set, or this throws.
             if (savePref && uploadPref)  Anonymize_Button.Text = "Anonymize, Upload and Save";
-            else if (uploadPref)         Anonymize_Button.Text = "Anonymize and Save";
-            else if (savePref)           Anonymize_Button.Text = "Anonymize and Upload";
+            else if (savePref)           Anonymize_Button.Text = "Anonymize and Save";
+            else if (uploadPref)         Anonymize_Button.Text = "Anonymize and Upload";
             else throw new Exception("The program was not told to upload or save the anonymized file.");
 
             BringToFront();
@@ -503,7 +503,7 @@ public class EnterPatientData : UserControl
             object sender, 
             EventArgs e)
         {
-            int staringRepeatNumber = 0;
+            int startingRepeatNumber = 0;
 
             bool error = false;
 
@@ -545,9 +545,9 @@ public class EnterPatientData : UserControl
                 // Text that is not a whole number, is negative, or is too large for an int (e.g.
                 // "99999999999"), is marked invalid.
                 if (int.TryParse(StartingSequence_TextBox.Text,
-                                 out staringRepeatNumber) && staringRepeatNumber >= 0)
+                                 out startingRepeatNumber) && startingRepeatNumber >= 0)
                 {
-                    MainForm.anonymizationArguments.startSequence = staringRepeatNumber;
+                    MainForm.anonymizationArguments.startSequence = startingRepeatNumber;
                 }
                 else
                 {
@@ -567,7 +567,7 @@ public class EnterPatientData : UserControl
                 Dictionary<string, string> patterns = new Dictionary<string, string>
                 {
                     { "%visit%", sf.visitInd > -1 ? sf.visitInd.ToString() : "" },
-                    { "%repeat%", StartingSequence_TextBox.Visible == true ? staringRepeatNumber.ToString() : "" },
+                    { "%repeat%", StartingSequence_TextBox.Visible == true ? startingRepeatNumber.ToString() : "" },
                 };
 
                 MainForm.anonymizationArguments.newName = patient.ApplyRegex(Study.NewNamePattern, patterns);

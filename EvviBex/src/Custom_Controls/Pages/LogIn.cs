@@ -20,7 +20,7 @@ namespace EvviBex.Classes.Custom_Controls.Pages
         internal List<ActiveStudy> ActiveStudies;
         internal bool ServerStudiesReceived;
         internal Classes.Forms.MainForm mainForm;
-        private LoginWorker loggerInner;
+        private LoginWorker loginWorker;
         /// <summary>
         /// Keyed by send reason, which is either a SendType name or a study DisplayName. The value
         /// is the username and password pair. Entries are written only after a successful login and
@@ -232,18 +232,18 @@ namespace EvviBex.Classes.Custom_Controls.Pages
             }
 
             // Only one LoginWorker runs at a time. Clicks while it is busy are ignored.
-            if (loggerInner == null || !loggerInner.IsBusy) {
+            if (loginWorker == null || !loginWorker.IsBusy) {
                 UseWaitCursor = true;
 
                 var activeStudy = ActiveStudies.FindByDisplayName(Classes.Forms.MainForm.anonymizationArguments.sendFields.sendReason);
 
                 var loginUrl = activeStudy.LoginUrl;
                 // The two flags tell the worker whether the reason is SecondOpinion or Research.
-                loggerInner = new LoginWorker(LoginResult, loginUrl, username, password,
+                loginWorker = new LoginWorker(LoginResult, loginUrl, username, password,
                     Classes.Forms.MainForm.anonymizationArguments.sendFields.sendReason == SendType.SecondOpinion.ToString(),
                     Classes.Forms.MainForm.anonymizationArguments.sendFields.sendReason == SendType.Research.ToString()
                 );
-                loggerInner.RunWorkerAsync();
+                loginWorker.RunWorkerAsync();
             }
         }
 
@@ -275,7 +275,7 @@ namespace EvviBex.Classes.Custom_Controls.Pages
                     case Internet.LoginResult.InvalidUsernameOrPassword: MessageBox.Show("The Username or Password is Incorrect"); break;
                     case Internet.LoginResult.Exception:
                         // Yes retries with whatever is still in the two fields.
-                        if(MessageBox.Show($"{loggerInner.exception?.Message}\n\nTry Again?", "Login Exception", MessageBoxButtons.YesNo) == DialogResult.Yes) {
+                        if(MessageBox.Show($"{loginWorker.exception?.Message}\n\nTry Again?", "Login Exception", MessageBoxButtons.YesNo) == DialogResult.Yes) {
                             LoginContinue_Button_Click(null, null);
                         }
                         break;
