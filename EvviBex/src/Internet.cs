@@ -82,23 +82,23 @@ namespace EvviBex.Classes
             /// </summary>
             private void TestLogin(object sender, EventArgs e)
             {
-                // The multipart body is built by hand with the fixed boundary AaB03x, which must
-                // match the boundary named in ContentType.
-                var data = "--AaB03x\r\n" +
+                // The multipart body is built by hand with the fixed Boundary, the one named in
+                // ContentType.
+                var data = "--" + Boundary + "\r\n" +
                            "Content-Disposition: form-data; name=\"username\"\r\n" +
                            "Content-Type: text/plain; charset=UTF-8\r\n\r\n" + _username;
 
-                data += "\r\n--AaB03x\r\n" +
+                data += "\r\n--" + Boundary + "\r\n" +
                         "Content-Disposition: form-data; name=\"password\"\r\n" +
                         "Content-Type: text/plain\r\n\r\n" + _password;
 
-                data += "\r\n--AaB03x--\r\n";
+                data += Tail;
 
                 // UTF-8, as the username part declares, so non-ASCII credentials arrive intact.
                 var postData = Encoding.UTF8.GetBytes(data);
                 var request = WebRequest.Create(Settings.Default.Website + _loginUrl);
                 request.Method = "POST";
-                request.ContentType = "multipart/form-data; boundary=AaB03x";
+                request.ContentType = ContentType;
                 request.ContentLength = postData.Length;
 
                 try
@@ -132,7 +132,7 @@ namespace EvviBex.Classes
                             // Research and second-opinion logins reply with "id=count"; for
                             // example "A12=3" gives patient A12 with repeat and start sequence 3.
                             var patientinfo = response.Split('=');
-                            _serverPatients = new[] { new PatientInfo(patientinfo[0], new Dictionary<string, string> { { @"%PatientName%", patientinfo[0] }, { "%PatientId%", patientinfo[0] }, { "%repeat%", patientinfo[1] } }, null) };
+                            _serverPatients = new[] { new PatientInfo(patientinfo[0], new Dictionary<string, string> { { WildCards.PatientName, patientinfo[0] }, { WildCards.PatientId, patientinfo[0] }, { WildCards.RepeatNumber, patientinfo[1] } }, null) };
 
                             // Int32.Parse throws FormatException here, and only WebException is
                             // caught, so a badly formed reply reaches LoginCompleted as an error.
@@ -179,24 +179,24 @@ namespace EvviBex.Classes
 
         public static string SendFile(string uploadUrl, byte[] file, string patient_Db_Id, string visitId = null)
         {
-            var data = "--AaB03x\r\n" +
+            var data = "--" + Boundary + "\r\n" +
                         "Content-Disposition: form-data; name=\"i_username\"\r\n" +
                         "Content-Type: text/plain\r\n\r\n" + _username;
-            data += "\r\n--AaB03x\r\n" +
+            data += "\r\n--" + Boundary + "\r\n" +
                         "Content-Disposition: form-data; name=\"i_password\"\r\n" +
                         "Content-Type: text/plain\r\n\r\n" + _password;
-            data += "\r\n--AaB03x\r\n" +
+            data += "\r\n--" + Boundary + "\r\n" +
                         "Content-Disposition: form-data; name=\"i_patient_id\"\r\n" +
                         "Content-Type: text/plain\r\n\r\n" + patient_Db_Id;
             // The visit part is left out when there is no visit id or it is "-1".
             if (visitId != null && visitId != "-1")
             {
-                data += "\r\n--AaB03x\r\n" +
+                data += "\r\n--" + Boundary + "\r\n" +
                         "Content-Disposition: form-data; name=\"i_visit_ind\"\r\n" +
                         "Content-Type: text/plain\r\n\r\n" + visitId;
             }
 
-            data += "\r\n--AaB03x\r\n" +
+            data += "\r\n--" + Boundary + "\r\n" +
                         "Content-Disposition: form-data; name=\"i_file\"; filename=\"image\"\r\n" +
                         "Content-Type: application/octet-stream\r\n" +
                         "Content-Transfer-Encoding: binary\r\n\r\n";
@@ -205,8 +205,7 @@ namespace EvviBex.Classes
             // image data is not re-encoded. The header is UTF-8, as the login's, so non-ASCII
             // credentials arrive intact.
             var preFile = Encoding.UTF8.GetBytes(data);
-            var postFile = Encoding.ASCII.GetBytes("\r\n" +
-                                                    "--AaB03x--\r\n");
+            var postFile = Encoding.ASCII.GetBytes(Tail);
 
             var postData = new byte[preFile.Length + file.Length + postFile.Length];
             Buffer.BlockCopy(preFile, 0, postData, 0, preFile.Length);
@@ -217,7 +216,7 @@ namespace EvviBex.Classes
             // Need 10 minute timeout.
             request.Timeout = 10 * 60 * 1000;
             request.Method = "POST";
-            request.ContentType = "multipart/form-data; boundary=AaB03x";
+            request.ContentType = ContentType;
             // ContentLength must equal the full assembled body, header plus file plus closing
             // boundary.
             request.ContentLength = postData.Length;

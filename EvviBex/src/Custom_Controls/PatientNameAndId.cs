@@ -49,8 +49,8 @@ namespace EvviBex.Classes.Custom_Controls
                         String id = PatientId_TextBox.Text;
                         return new PatientInfo(name, new System.Collections.Generic.Dictionary<string, string>()
                         {
-                                { "%PatientName%", name },
-                                { "%PatientId%", id }
+                                { WildCards.PatientName, name },
+                                { WildCards.PatientId, id }
                         }, id);
                     case Style.DropDown:
                         // Besides returning a value, the getter updates the combo's error mark.

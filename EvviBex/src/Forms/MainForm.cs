@@ -98,7 +98,7 @@ namespace EvviBex.Classes.Forms
 				anonymizationArguments.send = false;
 
 				// A named study is used when saving without going through the login page.
-				anonymizationArguments.ActiveStudy = new ActiveStudy(null, null, "Save", "%PatientName%", "%PatientId%", null, true)
+				anonymizationArguments.ActiveStudy = new ActiveStudy(null, null, "Save", WildCards.PatientName, WildCards.PatientId, null, true)
 					{ NameAndIdStyle = PatientNameAndId.Style.FreeText, AllowMoreOptions = true, CanAddSequenceValue = true, SequenceLabel = "Start Sequence", Report = true };
 
 				EnterPatientData.ShowPage(null, anonymizationArguments.ActiveStudy);
@@ -503,9 +503,9 @@ namespace EvviBex.Classes.Forms
 			this.LogIn.AddStudies(activeStudies);
 
 			// Custom studies.
-			activeStudies.Add(new ActiveStudy("mriprtl/uploads_html.login", "mriprtl/uploads_html.auto_upload", "Research", "%PatientName%", "%PatientId%", null, false)
+			activeStudies.Add(new ActiveStudy(Urls.StaticLogin, Urls.StaticUpload, "Research", WildCards.PatientName, WildCards.PatientId, null, false)
 			{ NameAndIdStyle = PatientNameAndId.Style.FreeText, AllowMoreOptions = true, CanAddSequenceValue = true, StartSequenceChoice = true, SequenceLabel = "Start Sequence", LoginType = ActiveStudy.Login_Type.UsernameAndPassword, Report = true });
-			activeStudies.Add(new ActiveStudy("mriprtl/uploads_html.login", "mriprtl/uploads_html.auto_upload", "SecondOpinion", "%PatientName%%CaseNumber%", "%PatientId%%CaseNumber%", null, false)
+			activeStudies.Add(new ActiveStudy(Urls.StaticLogin, Urls.StaticUpload, "SecondOpinion", WildCards.PatientName + WildCards.CaseNumber, WildCards.PatientId + WildCards.CaseNumber, null, false)
 				{ SkipEdit = true, LoginType = ActiveStudy.Login_Type.EmailAndCase });
 
 			LogIn.ActiveStudies = activeStudies;

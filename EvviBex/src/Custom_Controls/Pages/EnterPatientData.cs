@@ -410,7 +410,7 @@ public class EnterPatientData : UserControl
 
                 if (serverPatients != null
                     && serverPatients.Length > 0
-                    && serverPatients[0].Patterns.TryGetValue("%repeat%", out string repeat))
+                    && serverPatients[0].Patterns.TryGetValue(WildCards.RepeatNumber, out string repeat))
                 {
                     // A value that is missing or fails to parse leaves the starting number at 0.
                     int.TryParse(repeat, out origStart);
@@ -566,8 +566,8 @@ public class EnterPatientData : UserControl
                 // index or a hidden sequence box gives "".
                 Dictionary<string, string> patterns = new Dictionary<string, string>
                 {
-                    { "%visit%", sf.visitInd > -1 ? sf.visitInd.ToString() : "" },
-                    { "%repeat%", StartingSequence_TextBox.Visible == true ? startingRepeatNumber.ToString() : "" },
+                    { WildCards.VisitIndicator, sf.visitInd > -1 ? sf.visitInd.ToString() : "" },
+                    { WildCards.RepeatNumber, StartingSequence_TextBox.Visible == true ? startingRepeatNumber.ToString() : "" },
                 };
 
                 MainForm.anonymizationArguments.newName = patient.ApplyRegex(Study.NewNamePattern, patterns);

@@ -264,7 +264,7 @@ namespace EvviBex.Classes.Custom_Controls.Pages
                                 // For email-and-case logins the password field holds the case
                                 // number, which is attached to every returned patient as
                                 // %CaseNumber%.
-                                patient.Patterns.Add("%CaseNumber%", password);
+                                patient.Patterns.Add(WildCards.CaseNumber, password);
                             }
                         }
                         PostLogin( serverPatients, activeStudy );
